@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// No fields or methods.
+/// </summary>
+public class CityMessage : MonoBehaviour{
+}

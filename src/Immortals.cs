@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Immortals : MonoBehaviour
+{
+    void Awake () 
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+}
