@@ -43,6 +43,17 @@ public class EquipCharacter : MonoBehaviour
 
 	public void SetBodypartColor (CharacterBodyPart _bodyPart, bool _set, Color _color)
 	{
+		// When _set is false the colours kept in Awake are put back.
+		dummy.EyesRenderer.color = _set ? _color : origEyesColor;
+		if (_bodyPart == CharacterBodyPart.wholeBody)
+		{
+			dummy.HeadRenderer.color = _set ? _color : origHeadColor;
+			dummy.EarsRenderer.color = _set ? _color : origEarsColor;
+			for (int i = 0; i < dummy.BodyRenderers.Count; i++)
+			{
+				dummy.BodyRenderers[i].color = _set ? _color : origBodyColor;
+			}
+		}
 	}
 
 

@@ -57,7 +57,7 @@ public class Equipment : MonoBehaviour
 	public float weaponAddonToArtefact = 0;
 
 	// Check if can be upgraded.
-	public bool CanBeUpgraded (bool _onlyEquipped)
+	public bool CanBeUpgraded (bool _onlyEquipped = false)
 	{
 		int equipmentLevel = Globals.playerStats.equipmentLevels[index - 1];
 		int requiredMaterial = Calculations.EquipUpgradeRequiredMaterial (this, equipmentLevel);

@@ -28,7 +28,7 @@ public class FadeScale : MonoBehaviour
 
     public delegate void FinishedFadeScale();
 
-    public void Go(bool _show, FinishedFadeScale _callback)
+    public void Go(bool _show, FinishedFadeScale _callback = null)
     {
         if (rt == null)
         {

@@ -28,7 +28,7 @@ public class FadeScaleMove : MonoBehaviour
     private Color col;
     private TreasureManager.ChestFinishedOpening callback;
 
-    public void Go(bool _show, Vector2 _destPos, TreasureManager.ChestFinishedOpening _callback)
+    public void Go(bool _show, Vector2 _destPos, TreasureManager.ChestFinishedOpening _callback = null)
     {
         showing = _show;
         callback = _callback;

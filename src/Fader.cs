@@ -19,7 +19,7 @@ public class Fader : MonoBehaviour
 		gameObject.SetActive(false);
 	}
 
-	public void Go(bool _fadeIn, float _targetAlpha, float _duration, GameManager.ScreenFadeFinished _runWhenFinished)
+	public void Go(bool _fadeIn, float _targetAlpha, float _duration, GameManager.ScreenFadeFinished _runWhenFinished = null)
 	{
 		callback = _runWhenFinished;
 

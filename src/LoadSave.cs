@@ -211,7 +211,7 @@ public static class LoadSave {
       ObscuredPrefs.Save();
     }
   }
-  public static void SaveOptions (bool _withSave) {
+  public static void SaveOptions (bool _withSave = true) {
     PlayerPrefs.SetInt(prefKey + "Sounds", (Globals.playerStats.sounds ? 1 : 0));
     PlayerPrefs.SetInt(prefKey + "Music", (Globals.playerStats.music ? 1 : 0));
     if (_withSave) {
@@ -270,7 +270,7 @@ public static class LoadSave {
     * Save byte array = set of bytes in 000 format in string.
     * If flag (_onlyHigherValues) set, only bytes with high value will be assigned (used for QUESTs).
     */
-  public static void SaveBytesArray(byte[] _array, string _keyString, int _entryIndex, byte _value, bool _withSave, bool _onlyHigherValues) {
+  public static void SaveBytesArray(byte[] _array, string _keyString, int _entryIndex, byte _value, bool _withSave = true, bool _onlyHigherValues = false) {
     bool doSaving = true;
     // reset, completed, and claimed quest entry values can only be increased.
     // if entry value is lower, do not save this value in prefs. Convert to byte since array has byte length.
@@ -297,7 +297,7 @@ public static class LoadSave {
       }
     }
   }
-  public static void SaveStatistics (bool _withSave) {
+  public static void SaveStatistics (bool _withSave = true) {
     PlayerPrefs.SetInt(prefKey + "TotalMonstersKilled", Globals.playerStats.totalMonstersKilled);
     PlayerPrefs.SetInt(prefKey + "TotalHPHealed", Globals.playerStats.totalHPHealed);
     PlayerPrefs.SetInt(prefKey + "TotalGoldCollected", Globals.playerStats.totalGoldCollected);
@@ -328,7 +328,7 @@ public static class LoadSave {
       PlayerPrefs.Save();
     }
   }
-  public static void SaveLastTreasureGeneration(bool _withSave) {
+  public static void SaveLastTreasureGeneration(bool _withSave = true) {
     PlayerPrefs.SetString("LastTreasureGeneration", DateTime.Now.ToBinary().ToString());
     if (_withSave) {
       PlayerPrefs.Save();

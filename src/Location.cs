@@ -448,7 +448,7 @@ public class Location : MonoBehaviour {
 
 	}
 
-	public void ShowLocation(float _eventTriggerDelay, bool _showEffect2){
+	public void ShowLocation(float _eventTriggerDelay, bool _showEffect2 = false){
 
 		SetEventTrigger(false, 0f);
 
@@ -680,7 +680,7 @@ public class Location : MonoBehaviour {
 
 	}
 
-	public void Clear(bool _clearFgrImage){
+	public void Clear(bool _clearFgrImage = true){
 
 		if (_clearFgrImage) {
 
@@ -893,7 +893,7 @@ public class Location : MonoBehaviour {
 
 	}
 
-	public void SetEventTrigger(bool _state, float _delay){
+	public void SetEventTrigger(bool _state, float _delay = 0f){
 
 		// A positive delay only defers the trigger when the object is active, since coroutines
 		// cannot start on an inactive object, and when the state actually changes; otherwise the

@@ -36,7 +36,7 @@ public class MenuWindow : MonoBehaviour {
         content.gameObject.SetActive(false);
     }
 
-    public void Show(float _delay)
+    public void Show(float _delay = 0f)
     {
         closeButton.interactable = false;
         fader.SetActive(true);
@@ -81,7 +81,7 @@ public class MenuWindow : MonoBehaviour {
         closeButton.interactable = true;
     }
 
-    public void Hide(float _delay)
+    public void Hide(float _delay = 0f)
     {
         closeButton.interactable = false;
         SoundManager.instance.PlayUITapSound();

@@ -203,7 +203,7 @@ public class MonsterLocation : MonoBehaviour {
 	/// With no monster the hit is skipped, but the callback still runs so the fight sequence
 	/// continues.
 	/// </summary>
-	public void WasHit(bool _playerAttacks, FightManager.FinishedAttack _callback, bool _useArtefacts, int _percentOfMonsterHP) {
+	public void WasHit(bool _playerAttacks, FightManager.FinishedAttack _callback, bool _useArtefacts = true, int _percentOfMonsterHP = 0) {
 		if (monster != null)
 			StartCoroutine(WasHitCoroutine(_playerAttacks, _callback, _useArtefacts, _percentOfMonsterHP));
 		else {

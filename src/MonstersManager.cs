@@ -104,7 +104,7 @@ public class MonstersManager : MonoBehaviour
 	}
 
 	public void ShowHitInfo(Location _location, int _amount, string _text, 
-		bool _largeFont, Color _color, bool _playHitPS)
+		bool _largeFont, Color _color, bool _playHitPS = false)
 	{
 		for (int i = 0; i < hitInfo.Length; i++) 
 		{

@@ -31,7 +31,7 @@ public class MoveTowardsObject : MonoBehaviour
         gameObject.SetActive(false);	    
 	}
 
-    public void Go(Sprite _sprite, Transform _sourceTransform, Transform _destTransform, int _value, RewardsManager.TreasureReceive _callback, bool _fadeEffect, bool _playPS, float _speed)
+    public void Go(Sprite _sprite, Transform _sourceTransform, Transform _destTransform, int _value, RewardsManager.TreasureReceive _callback, bool _fadeEffect = false, bool _playPS = true, float _speed = 10f)
     {
         sprite.sprite = _sprite;
         callback = _callback;

@@ -487,7 +487,7 @@ public class Player : MonoBehaviour
 		}
 	}
 
-	public void HitPlayer (int _strength, FightManager.FinishedAttack _callback, bool _withSound, MonsterLocation _monsterLocation)
+	public void HitPlayer (int _strength, FightManager.FinishedAttack _callback, bool _withSound = true, MonsterLocation _monsterLocation = null)
 	{
 		StartCoroutine(FinishWasHit(_monsterLocation, _callback, false, _withSound, _strength));
 	}
@@ -607,7 +607,7 @@ public class Player : MonoBehaviour
 	/// Stored stats go up and are saved. Live battle stats then gain only the difference, so
 	/// current damage and buffs stay in place.
 	/// </summary>
-	public void IncreaseLevel (bool _effects, int _byHowMuch)
+	public void IncreaseLevel (bool _effects, int _byHowMuch = 1)
 	{
 		Globals.playerStats.level[Globals.playerStats.selectedChar - 1] = (int)Globals.playerStats.level[Globals.playerStats.selectedChar - 1] + _byHowMuch;
 		LoadSave.SaveLevel (Globals.playerStats.selectedChar, true);

@@ -213,9 +213,8 @@ public class ShopManager : MonoBehaviour
     {
         selectedShopSlot = _shopSlot;
         int _quantity = _shopSlot.itemQuantity;
-        // itemToBuy and currency are both checked against Currency values; a gems item shows its
-        // bonus in the quantity.
-        if (_shopSlot.itemToBuy == Currency.gems)
+        // A gems item shows its bonus in the quantity.
+        if (_shopSlot.itemToBuy == ShopItems.gems)
         {
             _quantity += _shopSlot.bonus;
         }

@@ -147,6 +147,14 @@ public class TreasureManager : MonoBehaviour {
 		}else{
 			chestTapped = 0;
 		}
+		// The equipment reward: one of the selected character's equipped pieces goes up a level.
+		if (Calculations.FoundEquipment()){
+			byte[][] equipped = {Globals.playerStats.equippedWeapon, Globals.playerStats.equippedShield, Globals.playerStats.equippedHelmet, Globals.playerStats.equippedArmor};
+			Equipment equipment = EquipmentManager.instance.equipment[equipped[Random.Range(0, 4)][Globals.playerStats.selectedChar - 1] - 1];
+			ClaimRewardEquipment(equipment);
+			equipmentRewardText.text = equipment.description;
+			equipmentRewardEffect.Go(true, null);
+		}
 	}
 
 	public void TapOpenedChest(){

@@ -1,0 +1,10 @@
+/// <summary>
+/// What a shop slot sells.
+/// </summary>
+public enum ShopItems
+{
+	treasure,
+	gold,
+	gems,
+	doubleGold
+}

@@ -1,0 +1,10 @@
+public enum SpecialEncounterType
+{
+	specialOffer,
+	wizard,
+	well,
+	fountain,
+	quest,
+	teleport2floors,
+	teleportToBottom
+}
