@@ -13,8 +13,8 @@ namespace Assets.FantasyHeroes.Scripts
         public SpriteRenderer ShieldRenderer;
         public SpriteRenderer PrimaryMeleeWeaponRenderer;
         public SpriteRenderer SecondaryMeleeWeaponRenderer;
-        public List<SpriteRenderer> BodyRenderers;
-        public List<SpriteRenderer> ArmorRenderers;
+        public List<SpriteRenderer> BodyRenderers = new List<SpriteRenderer>();
+        public List<SpriteRenderer> ArmorRenderers = new List<SpriteRenderer>();
 
         public static void ReplaceSprite(SpriteRenderer spriteRenderer, Texture2D texture)
         {

@@ -302,7 +302,7 @@ namespace UnityEngine
         // ---- serialized-field defaults, as after a scene load ----
         internal static void ApplyDefaults(object o, int depth = 0)
         {
-            if (depth > 4 || o.GetType().Assembly == typeof(Engine).Assembly) return;
+            if (depth > 4) return;
             foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
             {
                 if (f.IsInitOnly || f.IsNotSerialized || f.GetValue(o) != null) continue;

@@ -22,7 +22,7 @@ namespace UnityEngine
         public static float SqrMagnitude(Vector2 a) { return a.x * a.x + a.y * a.y; }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-        public override string ToString() { return "(" + x.ToString("0") + ", " + y.ToString("0") + ")"; }
+        public override string ToString() { return "(" + x.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture) + ", " + y.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture) + ")"; }
     }
 
     public struct Vector3
@@ -44,7 +44,7 @@ namespace UnityEngine
         public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode(); }
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
         public static float Magnitude(Vector3 a) { return (float)Math.Sqrt(a.x * a.x + a.y * a.y + a.z * a.z); }
-        public override string ToString() { return "(" + x.ToString("0") + ", " + y.ToString("0") + ")"; }
+        public override string ToString() { return "(" + x.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture) + ", " + y.ToString("0.#", System.Globalization.CultureInfo.InvariantCulture) + ")"; }
     }
 
     /// <summary>Rotations here turn about z only (the game is 2D).</summary>
