@@ -217,7 +217,9 @@ public static class Scenes
         character.expText = Txt("Exp", character.transform, "");
         character.HPText = Txt("HP", character.transform, "");
         character.strengthText = Txt("Strength", character.transform, "");
-        character.goldText = Txt("Gold", character.transform, "");
+        StatText menuGold = Stat("Gold", character.transform, 0f);   // a gold counter too: shop and ad rewards redraw it
+        character.goldText = menuGold.valueText;
+        links.goldIconsText = new[] { links.goldIconsText[0], menuGold };
         character.gemsText = Txt("Gems", character.transform, "");
         mainMenu.characterMenu = character;
 
@@ -328,8 +330,8 @@ public static class Scenes
         options.soundsToggle = Switch("Sounds", oc, options.ToggleSounds);
         options.musicToggle = Switch("Music", oc, options.ToggleMusic);
         Btn("CloudSave", oc, cloud.Show);
-        Btn("Facebook", oc, gm.OpenFacebook);
-        Btn("Twitter", oc, gm.OpenTwitter);
+        Btn("SocialPage", oc, gm.OpenFacebook);
+        Btn("NewsPage", oc, gm.OpenTwitter);
         Btn("MoreGames", oc, gm.OpenGooglePlay);
 
         cloud.menuWindow = Window("Cloud", windows);
@@ -514,6 +516,7 @@ public static class Scenes
         Add<Image>(slot.warning).sprite = Spr("warning");
         slot.starsImage.sprite = Spr("stars");
         slot.notAvailableImage.sprite = Spr("notAvailable");
+        slot.notAvailableImage.gameObject.SetActive(false);   // shown only for a locked artefact: no treasure slot lights it
         return slot.gameObject;
     }
 

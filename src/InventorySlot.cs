@@ -153,10 +153,11 @@ public class InventorySlot : MonoBehaviour
 
 	/// <summary>
 	/// Like ShowEmpty, but it can also reposition the slot and always activates it. The sprite
-	/// argument is not used.
+	/// argument becomes the frame, so an empty slot keeps no frame from an earlier tab.
 	/// </summary>
 	public void ShowEmpty2(int _row, int _column, int _categoryOffset, Sprite _sprite)
 	{
+		frameImage.sprite = _sprite;
 		slotAmount.gameObject.SetActive(false);
 		slotName.gameObject.SetActive(false);
 		warning.SetActive(false);

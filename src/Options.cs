@@ -31,8 +31,8 @@ public class Options : MonoBehaviour {
         if(Globals.playerStats.sounds!=soundsToggle.isOn)
         {
             SoundManager.instance.PlayUITapSound();
-            Globals.playerStats.sounds = soundsToggle.isOn;
-            LoadSave.SaveOptions();
+            // Through the sound manager, so its on/off icons follow (it flips and saves the choice).
+            SoundManager.instance.ToggleSounds();
         }
     }
 
@@ -42,8 +42,8 @@ public class Options : MonoBehaviour {
         if(Globals.playerStats.music != musicToggle.isOn)
         {
             SoundManager.instance.PlayUITapSound();
-            Globals.playerStats.music = musicToggle.isOn;
-            LoadSave.SaveOptions();
+            // Through the sound manager, which also stops or starts the music (and flips and saves).
+            SoundManager.instance.ToggleMusic();
         }
     }
 }
