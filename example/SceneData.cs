@@ -151,7 +151,11 @@ public static class SceneData
         m.animator = Add<Animator>(m.gameObject);
         m.attackAnimationName = "attack";
         m.monsterPrefab = m.gameObject;
-        Add<SpriteRenderer>(m.gameObject).sprite = m.monsterSprite;
+        SpriteRenderer body = Add<SpriteRenderer>(m.gameObject);
+        body.sprite = m.monsterSprite;
+        DeathClip death = Add<DeathClip>(m.gameObject);   // the prefab's death clip: the slain monster fades, its bones stay
+        death.animator = m.animator;
+        death.body = body;
         return m;
     }
 
@@ -204,4 +208,16 @@ public static class SceneData
         a.weightSpell = 40;
         return a;
     }
+}
+
+/// <summary>
+/// A monster prefab's death clip: after the animator's "dead" trigger the monster is no longer drawn (the tile shows
+/// its bones); the rebind before the next floor brings it back.
+/// </summary>
+public class DeathClip : MonoBehaviour
+{
+    public Animator animator;
+    public SpriteRenderer body;
+
+    void Update() { body.enabled = animator.trigger != "dead"; }
 }

@@ -154,6 +154,9 @@ public class FightManager : MonoBehaviour
 
 			location.monsterLocation.Die();
 
+			// A trap or well that later ends through FinishAttack must not count this dead monster
+			// again.
+			location = null;
 		}
 	}
 

@@ -153,10 +153,12 @@ public class InventorySlot : MonoBehaviour
 
 	/// <summary>
 	/// Like ShowEmpty, but it can also reposition the slot and always activates it. The sprite
-	/// argument becomes the frame, so an empty slot keeps no frame from an earlier tab.
+	/// argument becomes the frame, and the piece shown on an earlier tab is let go, so neither its
+	/// frame nor its upgrade warning stays on the empty slot.
 	/// </summary>
 	public void ShowEmpty2(int _row, int _column, int _categoryOffset, Sprite _sprite)
 	{
+		equipment = null;
 		frameImage.sprite = _sprite;
 		slotAmount.gameObject.SetActive(false);
 		slotName.gameObject.SetActive(false);
