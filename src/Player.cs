@@ -640,7 +640,8 @@ public class Player : MonoBehaviour
 
 
 		// Tries every slot without stopping early, so several artefacts can unlock on one
-		// level-up; the slot UI refreshes once.
+		// level-up; the slot UI and the equipped-artefact flags (which gate the per-turn
+		// cool-down) refresh once.
 		bool artefactAdded = false;
 
 		if (CheckArtefactInSlot (Globals.playerStats.equippedArtefact1[Globals.playerStats.selectedChar - 1], 1))
@@ -675,6 +676,7 @@ public class Player : MonoBehaviour
 		if (artefactAdded)
 		{
 			RefreshArtefactSlots (); 
+			ArtefactsManager.instance.RefreshArtefactsStates ();
 		}
 
 	}
