@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,85 +7,32 @@ using Xunit;
 /// leaving), played from the start tap by tap; then the rules they rest on.</summary>
 public class DungeonTests
 {
-    // ---- helpers: saved progress, enter dungeon 1, find and tap tiles, put things on tiles through the game's calls ----
+    // ---- helpers (the shared ones are in Play): find tiles, put things on tiles through the game's calls ----
 
     static PlayerStats S { get { return Globals.playerStats; } }
     static Player P { get { return Player.instance; } }
 
-    /// <summary>A prefs file holding saved progress ("key=value" lines), as a player's device keeps it.</summary>
-    static string Saved(string name, params string[] lines)
-    {
-        string path = Path.Combine(Path.GetTempPath(), "dungeon-tests-" + name + ".txt");
-        File.WriteAllLines(path, lines.Select(l => l.Replace('=', '\t')));
-        return path;
-    }
-
-    static void Enter(int seed = 1, string prefs = null)
-    {
-        Play.Start(seed, prefs);
-        Play.Tap("Start");
-        Play.Tap("Play");
-        Play.Tap("Enter");
-    }
-
-    static Location[] Tiles()
-    {
-        return Engine.AllObjects.Select(o => o.GetComponent<Location>())
-            .Where(l => l != null && l.gameObject.activeInHierarchy && l.transform.parent.name == "Tiles").ToArray();
-    }
-
-    static Location At(int row, int column) { return Tiles().Single(l => l.row == row && l.column == column); }
+    static Location At(int row, int column) { return Play.Tiles().Single(l => l.row == row && l.column == column); }
 
     static Location[] Around(Location t)
     {
-        return Tiles().Where(l => System.Math.Abs(l.row - t.row) + System.Math.Abs(l.column - t.column) == 1).ToArray();
+        return Play.Tiles().Where(l => System.Math.Abs(l.row - t.row) + System.Math.Abs(l.column - t.column) == 1).ToArray();
     }
 
-    static Location StartTile() { return Tiles().Single(l => l.contains == Location.Contains.first); }
-
-    static bool Tappable(Location tile) { return Host.Targets().Contains(tile.eventTrigger); }
-
-    static void Tap(Behaviour target, float wait = Host.SettleSeconds)
-    {
-        Assert.True(Host.Tap(Host.Targets().IndexOf(target) + 1 + ""), target.name + " is not tappable");
-        Play.Wait(wait);
-    }
-
-    static void TapTile(Location tile, float wait = Host.SettleSeconds) { Tap(tile.eventTrigger, wait); }
-
-    /// <summary>An unrevealed tile that the player can tap now, emptied (a monster's tile only when there is no other).</summary>
-    static Location FreeTile()
-    {
-        Location tile = Tiles().Where(l => l.state == Location.State.enabled && Tappable(l) && l.contains != Location.Contains.stairsOrChest)
-            .OrderBy(l => l.contains == Location.Contains.monster ? 1 : 0).First();
-        if (tile.contains == Location.Contains.monster) AreaManager.instance.monstersInDungeon--;
-        tile.Clear(false);
-        tile.EnableLocation(true);
-        return tile;
-    }
-
-    static Location PlaceMonster(bool key = false)
-    {
-        Location tile = FreeTile();
-        tile.contains = Location.Contains.monster;
-        tile.monsterLocation.InitForGame(tile, true, false);
-        AreaManager.instance.monstersInDungeon++;
-        if (key) foreach (Location l in Tiles()) l.monsterLocation.holdsKey = l == tile;
-        return tile;
-    }
+    static Location StartTile() { return Play.Tiles().Single(l => l.contains == Location.Contains.first); }
 
     /// <summary>A revealed monster that kills with one blow and does not die.</summary>
     static Location Killer()
     {
-        Location tile = PlaceMonster();
-        TapTile(tile);
+        Location tile = Play.PlaceMonster();
+        Play.TapTile(tile);
         tile.monsterLocation.monsterStrength = tile.monsterLocation.monsterHP = 1000;
         return tile;
     }
 
     static Location PlaceTreasure(Treasure treasure)
     {
-        Location tile = FreeTile();
+        Location tile = Play.FreeTile();
         tile.contains = Location.Contains.treasure;
         tile.CreateTreasure(false, false, false);
         tile.treasure = treasure;
@@ -99,7 +45,7 @@ public class DungeonTests
         Area area = Globals.actualMenuArea.area;
         Area.SpellsInArea[] all = area.spellsInArea;
         area.spellsInArea = all.Where(s => s.spell.spellPower == power).ToArray();
-        Location tile = FreeTile();
+        Location tile = Play.FreeTile();
         tile.contains = Location.Contains.spell;
         tile.CreateSpell();
         area.spellsInArea = all;
@@ -110,8 +56,8 @@ public class DungeonTests
     static void Fire(ArtefactPower power, float wait)
     {
         Location tile = PlaceSpell(power);
-        TapTile(tile);
-        TapTile(tile, wait);
+        Play.TapTile(tile);
+        Play.TapTile(tile, wait);
         Assert.Equal(Location.Contains.nothing, tile.contains);
     }
 
@@ -119,12 +65,12 @@ public class DungeonTests
     static void FightToEnd(Location tile)
     {
         for (int i = 0; i < 40 && tile.contains == Location.Contains.monster && P.HP > 0; i++)
-            if (Tappable(tile)) TapTile(tile, 1.5f); else Play.Wait(0.5f);
+            if (Play.Tappable(tile)) Play.TapTile(tile, 1.5f); else Play.Wait(0.5f);
     }
 
     static void Die(Location killer)
     {
-        TapTile(killer, 2f);
+        Play.TapTile(killer, 2f);
         Assert.Equal(0, P.HP);
         Assert.True(Showing("You died!"));
     }
@@ -146,8 +92,6 @@ public class DungeonTests
         return Engine.AllObjects.Any(o => o.activeInHierarchy && o.GetComponent<Text>() is Text t && t.enabled && t.text.Contains(text));
     }
 
-    static string Pref(string key) { return PlayerPrefs.GetString(key, ""); }
-
     /// <summary>
     /// Plays the floor as a player does: reveals what can be revealed, taps the locked stairs or chest once it shows
     /// (returns the message then shown), fights the shown monsters (the key holder last), picks up the key.
@@ -159,18 +103,18 @@ public class DungeonTests
         for (int step = 0; step < 400; step++)
         {
             if (AreaManager.instance.stairsOrChestUnlocked || Play.CanTap("OpenChest")) return lockedMessage;
-            Location[] open = Tiles().Where(Tappable).ToArray();
+            Location[] open = Play.Tiles().Where(Play.Tappable).ToArray();
             Location stairs = open.FirstOrDefault(l => l.contains == Location.Contains.stairsOrChest);
             Location next = open.FirstOrDefault(l => l.state == Location.State.enabled);
             if (next == null && stairs != null && lockedMessage == null)
             {
-                TapTile(stairs, 0.5f);
+                Play.TapTile(stairs, 0.5f);
                 lockedMessage = Play.Text("Message");
                 continue;
             }
             next = next ?? open.Where(l => l.contains == Location.Contains.monster).OrderBy(l => l.monsterLocation.holdsKey ? 1 : 0).FirstOrDefault()
                         ?? open.FirstOrDefault(l => l.contains == Location.Contains.key);
-            if (next != null) TapTile(next, 1.5f); else Play.Wait(1f);
+            if (next != null) Play.TapTile(next, 1.5f); else Play.Wait(1f);
         }
         Assert.Fail("the floor did not open");
         return null;
@@ -194,12 +138,12 @@ public class DungeonTests
         Play.Wait(1.2f);
         Assert.Equal("Floor 1", Play.Text("FloorInfo"));
         Play.Wait(2f);
-        Assert.Equal(30, Tiles().Length);
-        Assert.Equal(6, Tiles().Select(l => l.row).Distinct().Count());
+        Assert.Equal(30, Play.Tiles().Length);
+        Assert.Equal(6, Play.Tiles().Select(l => l.row).Distinct().Count());
         Location start = StartTile();
         Assert.Equal(Location.State.shown, start.state);
         Assert.Equal("stairsUp", start.buttonImage.sprite.name);
-        Assert.Equal(Around(start).OrderBy(l => l.row * 10 + l.column), Tiles().Where(Tappable).OrderBy(l => l.row * 10 + l.column));
+        Assert.Equal(Around(start).OrderBy(l => l.row * 10 + l.column), Play.Tiles().Where(Play.Tappable).OrderBy(l => l.row * 10 + l.column));
         Assert.Equal((S.HP[0] + EquipmentManager.instance.ArmorPowerTotal()).ToString(), Play.Text("HP"));
         Assert.Equal((S.strength[0] + EquipmentManager.instance.WeaponsPower()).ToString(), Play.Text("Strength"));
         Assert.Equal("50", Play.Text("Gold"));
@@ -209,43 +153,43 @@ public class DungeonTests
     [Fact]
     public void Job3_ATapRevealsAnOpenTileAndOpensItsNeighbours_AShownMonsterLocksItsNeighboursUntilItDies()
     {
-        Enter();
-        Location empty = FreeTile();
+        Play.Enter();
+        Location empty = Play.FreeTile();
         Location[] beyond = Around(empty).Where(l => l.state == Location.State.hidden).ToArray();
         Assert.NotEmpty(beyond);
-        Assert.All(beyond, l => Assert.False(Tappable(l)));
-        TapTile(empty);
-        Assert.True(empty.state == Location.State.shown && !Tappable(empty));
-        Assert.All(beyond, l => Assert.True(l.state == Location.State.enabled && Tappable(l)));
+        Assert.All(beyond, l => Assert.False(Play.Tappable(l)));
+        Play.TapTile(empty);
+        Assert.True(empty.state == Location.State.shown && !Play.Tappable(empty));
+        Assert.All(beyond, l => Assert.True(l.state == Location.State.enabled && Play.Tappable(l)));
 
-        Location monster = PlaceMonster();
-        TapTile(monster);
+        Location monster = Play.PlaceMonster();
+        Play.TapTile(monster);
         Location[] near = Around(monster).Where(l => l.state != Location.State.shown).ToArray();
         Assert.NotEmpty(near);
-        Assert.All(near, l => Assert.True(l.state == Location.State.locked && l.lockImage.activeSelf && !Tappable(l)));
+        Assert.All(near, l => Assert.True(l.state == Location.State.locked && l.lockImage.activeSelf && !Play.Tappable(l)));
         FightToEnd(monster);
         Assert.NotEqual(Location.Contains.monster, monster.contains);
         Assert.All(near, l => Assert.True(l.state != Location.State.locked && !l.lockImage.activeSelf));
-        Assert.Contains(near, l => l.state == Location.State.enabled && Tappable(l));
+        Assert.Contains(near, l => l.state == Location.State.enabled && Play.Tappable(l));
     }
 
     [Fact]
     public void Job4_BlowsBothWays_TheKillGivesExperienceALevelUpBonesAndTheKey()
     {
-        Enter(1, Saved("job4", "Level1=2", "EXP1=32"));
-        Location tile = PlaceMonster(key: true);
-        TapTile(tile);
+        Play.Enter(1, Play.Saved("job4", "Level1=2", "EXP1=32"));
+        Location tile = Play.PlaceMonster(key: true);
+        Play.TapTile(tile);
         MonsterLocation m = tile.monsterLocation;
         Monster beast = m.monster;
         int str = P.strength, hp = P.HP, blow = m.monsterStrength;
         m.monsterHP = m.monsterInitialHP = 2 * str + 1;
 
-        TapTile(tile, 1.5f);
+        Play.TapTile(tile, 1.5f);
         Assert.Equal(hp - blow, P.HP);
         Assert.Equal(str + 1, m.monsterHP);
-        TapTile(tile, 1.5f);
+        Play.TapTile(tile, 1.5f);
         Assert.Equal(1, m.monsterHP);
-        TapTile(tile);
+        Play.TapTile(tile);
 
         Assert.Equal(Location.Contains.key, tile.contains);
         Assert.True(tile.locTreasurePrefab.gameObject.activeSelf && tile.locTreasurePrefab.image.sprite.name == "key");
@@ -257,30 +201,30 @@ public class DungeonTests
         Assert.Equal("3", Play.Text("Level"));
         Assert.Equal("2 / 42", Play.Text("Exp"));
         Assert.Equal(str + 1, P.strength);
-        Assert.Equal("3", Pref("Level1"));
-        Assert.Equal((Globals.InitialHP[0] + P.equipCharacters[0].HPperLevel).ToString(), Pref("HP1"));
-        Assert.Equal((Globals.initialStrength[0] + 1).ToString(), Pref("STR1"));
+        Assert.Equal("3", Play.Pref("Level1"));
+        Assert.Equal((Globals.InitialHP[0] + P.equipCharacters[0].HPperLevel).ToString(), Play.Pref("HP1"));
+        Assert.Equal((Globals.initialStrength[0] + 1).ToString(), Play.Pref("STR1"));
     }
 
     [Fact]
     public void Job5_TreasuresCreditGoldGemsMaterialsHealthAndStrength_ACrateMayHoldMore()
     {
-        Enter();
+        Play.Enter();
         Treasure material = Globals.actualMenuArea.area.materialsInArea[0].treasure;
         int gold = S.gold, gems = S.gems[0], parts = S.materials[material.index - 1], hp = P.HP, str = P.strength;
         foreach (Treasure t in new[] { SceneData.gold, SceneData.gem, material, SceneData.potion, SceneData.strength })
         {
             Location tile = PlaceTreasure(t);
-            TapTile(tile);
-            TapTile(tile);
+            Play.TapTile(tile);
+            Play.TapTile(tile);
             Assert.Equal(Location.Contains.nothing, tile.contains);
         }
         Assert.InRange(S.gold - gold, 4, 5);  // 1 x (1.35 to 1.65), rounded, + 3
-        Assert.Equal(((int)S.gold).ToString(), Pref("Gold"));
+        Assert.Equal(((int)S.gold).ToString(), Play.Pref("Gold"));
         Assert.Equal(((int)S.gold).ToString(), Play.Text("Gold"));
-        Assert.Equal((gems + 1).ToString("D5"), Pref("Gems"));
+        Assert.Equal((gems + 1).ToString("D5"), Play.Pref("Gems"));
         Assert.Equal(parts + 1, S.materials[material.index - 1]);
-        Assert.Equal((parts + 1).ToString("D5"), Pref("Materials").Substring((material.index - 1) * 5, 5));
+        Assert.Equal((parts + 1).ToString("D5"), Play.Pref("Materials").Substring((material.index - 1) * 5, 5));
         Assert.Equal(hp + 4, P.HP);  // 1 x (0.85 to 1.35), rounded, + 3
         Assert.Equal(str + 1, P.strength);
 
@@ -288,13 +232,13 @@ public class DungeonTests
         for (int i = 0; i < 5 && !more; i++)
         {
             Location crate = PlaceTreasure(SceneData.crate);
-            TapTile(crate);
-            TapTile(crate);
+            Play.TapTile(crate);
+            Play.TapTile(crate);
             more = crate.contains == Location.Contains.treasure;
             if (more)
             {
                 Assert.NotEqual(Treasure.TreasureType.crate, crate.treasure.treasureType);
-                TapTile(crate);
+                Play.TapTile(crate);
                     }
         }
         Assert.True(more);
@@ -303,11 +247,11 @@ public class DungeonTests
     [Fact]
     public void Job6_TheKeyFromItsMonsterOpensTheStairs_DownToFloor2()
     {
-        Enter(2);
+        Play.Enter(2);
         Assert.Equal("One of the monsters holds key to the door.", PlayFloor());
         Location stairs = AreaManager.instance.stairsOrChestLocation;
         Assert.Equal("stairsOpen", stairs.buttonImage.sprite.name);
-        TapTile(stairs, 1.2f);
+        Play.TapTile(stairs, 1.2f);
         Assert.Equal(2, Globals.actualDungeonFloor);
         Assert.Equal("Floor 2", Play.Text("FloorInfo"));
         Play.Wait(2f);
@@ -317,14 +261,14 @@ public class DungeonTests
     [Fact]
     public void Job6_OnFloor10TheChestOpensInSteps_TheDungeonIsFinishedAndDungeon2Listed()
     {
-        Enter(3);
+        Play.Enter(3);
         Area area = Globals.actualMenuArea.area;
         area.specialEncounterInArea = area.specialEncounterInArea.Where(e => e.specialEncounter.type == SpecialEncounterType.teleportToBottom).ToArray();
-        Location portal = FreeTile();
+        Location portal = Play.FreeTile();
         portal.contains = Location.Contains.specialEncounter;
         portal.CreateSpecialEncounter();
-        TapTile(portal);
-        TapTile(portal);
+        Play.TapTile(portal);
+        Play.TapTile(portal);
         Play.Tap("Teleport");
         Assert.Equal(10, Globals.actualDungeonFloor);
 
@@ -343,7 +287,7 @@ public class DungeonTests
         Play.Tap("OpenChest");
         Play.Wait(2f);
         Assert.Equal(1, (int)S.finishedDungeon);
-        Assert.Equal("1", Pref("LocationsFinished"));
+        Assert.Equal("1", Play.Pref("LocationsFinished"));
         Play.Tap("Play");
         Assert.Equal(new[] { "1", "2" }, ListItems().Where(d => !d.locked).Select(d => d.text.text).OrderBy(x => x));
     }
@@ -351,9 +295,9 @@ public class DungeonTests
     [Fact]
     public void Job7_BombPoisonTrapRagesAndFrostShield_EachWithItsEffectAndMessage()
     {
-        Enter();
-        Location monster = PlaceMonster();
-        TapTile(monster);
+        Play.Enter();
+        Location monster = Play.PlaceMonster();
+        Play.TapTile(monster);
         MonsterLocation m = monster.monsterLocation;
         m.monsterHP = m.monsterInitialHP = 100;
         Fire(ArtefactPower.p10_hitMonstersAround, 0.1f);
@@ -361,7 +305,7 @@ public class DungeonTests
         Assert.True(Showing("-" + (100 - m.monsterHP)));
 
         int hp = P.HP;
-        TapTile(PlaceSpell(ArtefactPower.malus01_poisonCloud), 0.1f);  // it goes off as it shows
+        Play.TapTile(PlaceSpell(ArtefactPower.malus01_poisonCloud), 0.1f);  // it goes off as it shows
         Assert.True(Showing("poison trap"));
         Assert.InRange(hp - P.HP, 3, 4);  // 6% to 9% of 45
         Play.Wait(3f);
@@ -384,20 +328,20 @@ public class DungeonTests
         m.monsterStrength = 5;
         m.stunnedFor = 0;
         hp = P.HP;
-        TapTile(monster, 1.5f);
+        Play.TapTile(monster, 1.5f);
         Assert.Equal(hp - 3, P.HP);  // 5 less the shield's 2
     }
 
     [Fact]
     public void Job8_AtZeroHPTheGameOverWindow_ReviveForGems5Then10_ReviveByAdOnce_BackToTheMenu()
     {
-        Enter(1, Saved("job8", "Gems=00015"));
+        Play.Enter(1, Play.Saved("job8", "Gems=00015"));
         int half = Mathf.RoundToInt(P.HP * 0.5f);
         Location killer = Killer();
         Die(killer);
         Assert.Equal("5 (<color=#0F0>15</color>)", Play.Text("gemsText"));
         Play.Tap("ReviveForGems");
-        Assert.Equal("00010", Pref("Gems"));
+        Assert.Equal("00010", Play.Pref("Gems"));
         Assert.Equal(half, P.HP);
 
         Die(killer);
@@ -417,21 +361,21 @@ public class DungeonTests
         Assert.Equal("Sorry, no more revives available.", Play.Text("adText"));
         Play.Tap("BackToMenu");
         Assert.True(Play.CanTap("Play"));
-        Assert.Empty(Tiles());
+        Assert.Empty(Play.Tiles());
     }
 
     [Fact]
     public void Job18_LeavingSavesStatisticsAndReturnsToTheMenu_TheReviewRewardGives5000GoldOnce()
     {
-        Enter(1, Saved("job18", "LocationsFinished=" + Dungeon.SSBOARD));
-        Location monster = PlaceMonster();
-        TapTile(monster);
+        Play.Enter(1, Play.Saved("job18", "LocationsFinished=" + Dungeon.SSBOARD));
+        Location monster = Play.PlaceMonster();
+        Play.TapTile(monster);
         FightToEnd(monster);
-        Assert.Equal("", Pref("TotalMonstersKilled"));
+        Assert.Equal("", Play.Pref("TotalMonstersKilled"));
         Leave();
-        Assert.Equal("1", Pref("TotalMonstersKilled"));
+        Assert.Equal("1", Play.Pref("TotalMonstersKilled"));
         Assert.True(Play.CanTap("Play"));
-        Assert.Empty(Tiles());
+        Assert.Empty(Play.Tiles());
 
         for (int i = 0; i < 40 && !Play.CanTap("Rate"); i++)  // about one exit in seven
         {
@@ -442,7 +386,7 @@ public class DungeonTests
         int gold = S.gold;
         Play.Tap("Rate");
         Assert.Equal(gold + 5000, (int)S.gold);
-        Assert.Equal("1", Pref("Reviewed"));
+        Assert.Equal("1", Play.Pref("Reviewed"));
         for (int i = 0; i < 15; i++)
         {
             Play.Tap("Play");
@@ -457,7 +401,7 @@ public class DungeonTests
     [Fact]
     public void DungeonList_EndlessAfterEveryFifth_LockedNumberedAfter_ShownAgainAddsNone_EndlessHasNoFloorBar()
     {
-        Play.Start(1, Saved("list", "LocationsFinished=6"));
+        Play.Start(1, Play.Saved("list", "LocationsFinished=6"));
         Play.Tap("Start");
         Play.Tap("Play");
         Transform root = SelectDungeon.instance.listRoot;
@@ -470,7 +414,7 @@ public class DungeonTests
         Play.Tap("Play");
         Assert.Equal(10, root.childCount);
 
-        Tap(items.Single(d => d.infinite).button);
+        Play.Tap(items.Single(d => d.infinite).button);
         Play.Tap("EnterEndless");
         Assert.True(Globals.infiniteDungeon);
         Assert.Equal(6, Globals.actualDungeon);
@@ -483,23 +427,23 @@ public class DungeonTests
     {
         for (int seed = 1; seed <= 6; seed++)
         {
-            Enter(seed);
+            Play.Enter(seed);
             Location start = StartTile(), stairs = AreaManager.instance.stairsOrChestLocation;
             Assert.True(start.row >= 1 && start.row <= 4 && start.column >= 1 && start.column <= 3);
             Assert.True(System.Math.Abs(stairs.row - start.row) >= 2 && System.Math.Abs(stairs.column - start.column) >= 2);
-            Assert.Single(Tiles(), l => l.contains == Location.Contains.monster && l.monsterLocation.holdsKey);
-            Assert.Equal(Tiles().Count(l => l.contains == Location.Contains.monster), AreaManager.instance.monstersInDungeon);
+            Assert.Single(Play.Tiles(), l => l.contains == Location.Contains.monster && l.monsterLocation.holdsKey);
+            Assert.Equal(Play.Tiles().Count(l => l.contains == Location.Contains.monster), AreaManager.instance.monstersInDungeon);
         }
 
-        Location hidden = Tiles().First(l => l.state == Location.State.hidden);
+        Location hidden = Play.Tiles().First(l => l.state == Location.State.hidden);
         hidden.eventTrigger.onClick.Invoke();  // its tap listener, as if it could be reached
-        Assert.True(hidden.state == Location.State.enabled && Tappable(hidden));
+        Assert.True(hidden.state == Location.State.enabled && Play.Tappable(hidden));
         hidden.LockLoc();
         hidden.LockLoc();
         hidden.UnlockLoc();
-        Assert.True(hidden.state == Location.State.locked && !Tappable(hidden));
+        Assert.True(hidden.state == Location.State.locked && !Play.Tappable(hidden));
         hidden.UnlockLoc();
-        Assert.True(hidden.state == Location.State.enabled && Tappable(hidden));
+        Assert.True(hidden.state == Location.State.enabled && Play.Tappable(hidden));
         StartTile().LockLoc();  // a shown tile is never locked
         Assert.Equal(Location.State.shown, StartTile().state);
     }
@@ -507,21 +451,21 @@ public class DungeonTests
     [Fact]
     public void Fight_AStunnedMonsterSkipsItsBlow_ATrapAfterAKillGivesNoExperience_OneLevelAtATime_EnemyStats()
     {
-        Enter();
-        Location tile = PlaceMonster();
-        TapTile(tile);
+        Play.Enter();
+        Location tile = Play.PlaceMonster();
+        Play.TapTile(tile);
         MonsterLocation m = tile.monsterLocation;
         m.monsterHP = m.monsterInitialHP = 100;
         m.stunnedFor = 3;
         Assert.Equal("stunned 2", m.redText.text);
         int hp = P.HP;
-        TapTile(tile, 1.5f);
+        Play.TapTile(tile, 1.5f);
         Assert.Equal(hp, P.HP);
         Assert.Equal(100 - P.strength, m.monsterHP);
         m.monsterHP = 1;
         FightToEnd(tile);
         int exp = S.exp[0];
-        TapTile(PlaceSpell(ArtefactPower.malus01_poisonCloud));
+        Play.TapTile(PlaceSpell(ArtefactPower.malus01_poisonCloud));
         Assert.Equal(exp, (int)S.exp[0]);
 
         S.exp[0] = 0;
@@ -583,14 +527,14 @@ public class DungeonTests
             Globals.actualDungeonFloor = floor;
             AreaManager.instance.SaveFinishInfo();
             Assert.Equal(finished, (int)S.finishedDungeon);
-            Assert.Equal(saved, Pref("LocationsFinished"));
+            Assert.Equal(saved, Play.Pref("LocationsFinished"));
         }
     }
 
     [Fact]
     public void Spells_RagesGiveBackAfter10And20Turns_TheShieldLasts15AndAHitStillCosts1_TheBombReachesTwoSteps()
     {
-        Enter();
+        Play.Enter();
         int str = P.strength;
         foreach ((ArtefactPower power, int turns) in new[] { (ArtefactPower.spell_rage1, 10), (ArtefactPower.spell_rage2, 20) })
         {
@@ -602,8 +546,8 @@ public class DungeonTests
         }
 
         Fire(ArtefactPower.spell_shield1, Host.SettleSeconds);  // turn 0 of 15
-        Location tile = PlaceMonster();
-        TapTile(tile);  // turn 1
+        Location tile = Play.PlaceMonster();
+        Play.TapTile(tile);  // turn 1
         MonsterLocation m = tile.monsterLocation;
         m.monsterStrength = 1;
         int hp = P.HP;
@@ -624,7 +568,7 @@ public class DungeonTests
         Globals.actualDungeon = 1;
         for (int i = 0; i < 100; i++) Assert.InRange(Calculations.BombPower(), 5, 7);  // 5.625 x (0.85 to 1.3)
 
-        Enter(2);
+        Play.Enter(2);
         Location c = StartTile();
         int down = c.row <= 2 ? 1 : -1;
         Location[] hit = { At(c.row, c.column + 1), At(c.row + 2 * down, c.column), At(c.row + 3 * down, c.column) };
@@ -645,7 +589,7 @@ public class DungeonTests
     [Fact]
     public void GameOver_WithoutGemsNoGemRevive_ASkippedAdStillRevives_PriceAndAdReviveRenewWithTheNextRun()
     {
-        Enter(1, Saved("over", "Gems=00005"));
+        Play.Enter(1, Play.Saved("over", "Gems=00005"));
         int half = Mathf.RoundToInt(P.HP * 0.5f);
         Location killer = Killer();
         Die(killer);

@@ -5,49 +5,16 @@ using Xunit;
 /// <summary>Jobs 9-11: the dungeon's encounters, the watch-ad imp and the artefacts, played from the start.</summary>
 public class EncounterTests
 {
-    // ---- helpers: enter dungeon 1, put things on tiles of the built floor through the game's own calls, tap tiles ----
-
-    static void Enter(int seed = 1, string prefsPath = null)
-    {
-        Play.Start(seed, prefsPath);
-        Play.Tap("Start");
-        Play.Tap("Play");
-        Play.Tap("Enter");
-    }
-
-    static Location[] Tiles()
-    {
-        return Engine.AllObjects.Select(o => o.GetComponent<Location>()).Where(l => l != null && l.gameObject.activeInHierarchy).ToArray();
-    }
-
-    /// <summary>A tile the player can tap now that is still unrevealed (enabled), preferring an empty one.</summary>
-    static Location FreeTile()
-    {
-        Location[] open = Tiles().Where(l => l.state == Location.State.enabled && l.eventTrigger.enabled).ToArray();
-        Location tile = open.FirstOrDefault(l => l.contains == Location.Contains.nothing) ?? open.First(l => l.contains != Location.Contains.monster);
-        tile.Clear(false);
-        tile.EnableLocation(true);
-        return tile;
-    }
+    // ---- helpers (the shared ones are in Play): put things on tiles of the built floor through the game's own calls ----
 
     /// <summary>An encounter of that type on a free tile, drawn by the game from the area's table cut down to that type.</summary>
     static Location PlaceEncounter(SpecialEncounterType type)
     {
         Globals.actualMenuArea.area.specialEncounterInArea = new[] { new Area.SpecialEncountersInArea {
             specialEncounter = SceneData.encounters.First(e => e.type == type), minDungNo = 1 } };
-        Location tile = FreeTile();
+        Location tile = Play.FreeTile();
         tile.contains = Location.Contains.specialEncounter;
         tile.CreateSpecialEncounter();
-        return tile;
-    }
-
-    /// <summary>A monster on a free tile, made and counted as the floor's generator does.</summary>
-    static Location PlaceMonster()
-    {
-        Location tile = FreeTile();
-        tile.contains = Location.Contains.monster;
-        tile.monsterLocation.InitForGame(tile, true, false);
-        AreaManager.instance.monstersInDungeon++;
         return tile;
     }
 
@@ -57,17 +24,10 @@ public class EncounterTests
         Location tile = null;
         for (int i = 0; i < 30 && !done(); i++)
         {
-            if (tile == null || tile.contains != Location.Contains.monster) { tile = PlaceMonster(); TapTile(tile); }
-            TapTile(tile);
+            if (tile == null || tile.contains != Location.Contains.monster) { tile = Play.PlaceMonster(); Play.TapTile(tile); }
+            Play.TapTile(tile);
         }
         Assert.True(done());
-    }
-
-    static void TapTile(Location tile)
-    {
-        Assert.True(Tappable(tile), "tile not tappable: " + tile.state + ", " + tile.contains);
-        tile.eventTrigger.onClick.Invoke();
-        Play.Wait(Host.SettleSeconds);
     }
 
     /// <summary>The dungeon message shown last (it slides away after two seconds).</summary>
@@ -79,25 +39,22 @@ public class EncounterTests
         Play.Start(1, path);
         System.IO.File.Delete(path);
     }
-
-    static bool Tappable(Location tile) { return Host.Targets().Contains(tile.eventTrigger); }
-
     // ---- job 9: encounters ----
 
     [Fact]
     public void Job9_CardOffer_FlipOneCardForItsReward_ClosingWithoutAPickKeepsTheMerchant()
     {
-        Enter();
+        Play.Enter();
         Location tile = PlaceEncounter(SpecialEncounterType.specialOffer);
-        TapTile(tile);                                   // reveal: the merchant
-        TapTile(tile);                                   // talk: three face-down cards
+        Play.TapTile(tile);                              // reveal: the merchant
+        Play.TapTile(tile);                              // talk: three face-down cards
         Assert.True(Play.CanTap("Card1") && Play.CanTap("Card2") && Play.CanTap("Card3"));
         SpecialOfferSlot[] cards = AreaManager.instance.specialOffer.slots;
         Assert.All(cards, c => Assert.True(c.cardImage.sprite.name == "cardBack" && !c.amountText.enabled));
         Play.Tap("CloseCardOffer");
-        Assert.True(Tappable(tile));                     // no card taken: the merchant waits
+        Assert.True(Play.Tappable(tile));                // no card taken: the merchant waits
 
-        TapTile(tile);
+        Play.TapTile(tile);
         int before = Balance(cards[0].treasure);
         Play.Tap("Card1");
         Assert.Equal(before + cards[0].amount, Balance(cards[0].treasure));
@@ -105,28 +62,28 @@ public class EncounterTests
         Assert.False(Play.CanTap("Card2") || Play.CanTap("Card3"));   // the others are greyed
         Assert.Equal(Color.gray, cards[1].bgrImage.color);
         Play.Tap("CloseCardOffer");
-        Assert.False(Tappable(tile));                    // one card per merchant
+        Assert.False(Play.Tappable(tile));               // one card per merchant
     }
 
     [Fact]
     public void Job9_Wizard_SellsOneLevelForGems_OnlyWhenThePlayerHasEnough()
     {
         string prefs = System.IO.Path.GetTempFileName();
-        Enter(1, prefs);
+        Play.Enter(1, prefs);
         Location tile = PlaceEncounter(SpecialEncounterType.wizard);
-        TapTile(tile);
-        TapTile(tile);
+        Play.TapTile(tile);
+        Play.TapTile(tile);
         Assert.Equal("2", Play.Text("priceText"));       // level 1: 100 gold / 50 a gem * 0.55, rounded, + 1
         Assert.False(Play.CanTap("BuyLevel"));           // no gems yet
         Play.Tap("CloseWizard");
 
         RewardsManager.instance.RewardGems(ObjectLinks.instance.gemTreasure, 5);
-        TapTile(tile);
+        Play.TapTile(tile);
         Assert.Equal("You have\n5 gems.", Play.Text("gemsText"));
         Play.Tap("BuyLevel");
         Assert.Equal(2, (int)Globals.playerStats.level[0]);
         Assert.Equal(3, Globals.playerStats.gems[0]);
-        Assert.False(Tappable(tile));
+        Assert.False(Play.Tappable(tile));
         Restart(prefs);                                   // both were saved
         Assert.Equal(2, (int)Globals.playerStats.level[0]);
         Assert.Equal(3, Globals.playerStats.gems[0]);
@@ -135,27 +92,27 @@ public class EncounterTests
     [Fact]
     public void Job9_Well_DrinkingHealsOrHurts()
     {
-        Enter();
+        Play.Enter();
         Location tile = PlaceEncounter(SpecialEncounterType.well);
-        TapTile(tile);
-        TapTile(tile);
+        Play.TapTile(tile);
+        Play.TapTile(tile);
         int hp = Player.instance.HP;
         Play.Tap("Drink");
         int change = Player.instance.HP - hp;            // of the Knight's 45 HP: heal 5 to 9, or hurt 2 to 4
         Assert.True((change >= 5 && change <= 9) || (change >= -4 && change <= -2), "HP change " + change);
-        Assert.False(Tappable(tile));
+        Assert.False(Play.Tappable(tile));
     }
 
     [Fact]
     public void Job9_Fountain_InvincibleForThreeBlows()
     {
-        Enter();
+        Play.Enter();
         Location tile = PlaceEncounter(SpecialEncounterType.fountain);
-        TapTile(tile);
-        TapTile(tile);
+        Play.TapTile(tile);
+        Play.TapTile(tile);
         Assert.Equal("invincible 3x", Play.Text("Invincible"));
         Assert.Equal("Fruit of the tree of invulnerability", LastMessage());
-        Assert.False(Tappable(tile));
+        Assert.False(Play.Tappable(tile));
 
         int hp = Player.instance.HP;
         FightUntil(() => Player.instance.invincibleFor < 3);
@@ -166,17 +123,17 @@ public class EncounterTests
     [Fact]
     public void Job9_Teleports_TwoFloorsDownOrToTheBottom_NeverPastTheLastFloor()
     {
-        Enter();
+        Play.Enter();
         Location tile = PlaceEncounter(SpecialEncounterType.teleport2floors);
-        TapTile(tile);
-        TapTile(tile);
+        Play.TapTile(tile);
+        Play.TapTile(tile);
         Assert.Equal("A portal two floors down. Step in?", Play.Text("teleportText"));
         Play.Tap("Teleport");
         Assert.Equal(3, Globals.actualDungeonFloor);
 
         tile = PlaceEncounter(SpecialEncounterType.teleportToBottom);
-        TapTile(tile);
-        TapTile(tile);
+        Play.TapTile(tile);
+        Play.TapTile(tile);
         Play.Tap("Teleport");
         Assert.Equal(Globals.floorsInDungeon, Globals.actualDungeonFloor);
 
@@ -188,10 +145,10 @@ public class EncounterTests
     [Fact]
     public void Job9_QuestGiver_AcceptCountKillsOrPickupsThenTheRewardFreesTheSlot()
     {
-        Enter();
+        Play.Enter();
         Location tile = PlaceEncounter(SpecialEncounterType.quest);
-        TapTile(tile);
-        TapTile(tile);
+        Play.TapTile(tile);
+        Play.TapTile(tile);
         Assert.Equal("New quest", Play.Text("titleText"));
         string reward = Play.Text("rewardText");
         Play.Tap("AcceptQuest");
@@ -201,7 +158,7 @@ public class EncounterTests
         Assert.InRange((quest.expires - System.DateTime.Now).TotalMinutes, 59, 60);
         Assert.Equal(reward, quest.rewardAmount.ToString("n0"));
         Assert.Equal("0/" + quest.amount, Play.Text("LocalQuest1Progress"));
-        Assert.False(Tappable(tile));
+        Assert.False(Play.Tappable(tile));
 
         // one kill of that monster, or one pickup of that treasure, played on the floor
         bool kill = quest.type == LocalQuestType.kill;
@@ -216,11 +173,11 @@ public class EncounterTests
             Area.TreasuresInArea[] only = { new Area.TreasuresInArea { treasure = wanted, weight = 100 } };
             Area area = Globals.actualMenuArea.area;
             area.goldHealthStrengthInArea = area.gemsInArea = area.materialsInArea = only;
-            Location loot = FreeTile();
+            Location loot = Play.FreeTile();
             loot.contains = Location.Contains.treasure;
             loot.CreateTreasure(false, false, false);
-            TapTile(loot);
-            TapTile(loot);
+            Play.TapTile(loot);
+            Play.TapTile(loot);
         }
         Assert.Equal("1/" + quest.amount, Play.Text("LocalQuest1Progress"));
         Assert.Equal(1, LoadSave.LoadLocalQuest(1).completed);
@@ -241,18 +198,18 @@ public class EncounterTests
     public void Job10_Imp_WatchingItsAdCreditsTheGoldOnce()
     {
         string prefs = System.IO.Path.GetTempFileName();
-        Enter(1, prefs);
-        Location tile = FreeTile();
+        Play.Enter(1, prefs);
+        Location tile = Play.FreeTile();
         tile.contains = Location.Contains.watchAd;
-        TapTile(tile);
-        TapTile(tile);
+        Play.TapTile(tile);
+        Play.TapTile(tile);
         int offer = Calculations.WatchAdInGameGold();
         Assert.Contains("<color=#ff0>" + offer.ToString("n0") + "</color> gold", Play.Text("ImpText"));
         int gold = Globals.playerStats.gold;
         Play.Tap("WatchAdImp");
         Play.Wait(3f);
         Assert.Equal(gold + offer, (int)Globals.playerStats.gold);
-        Assert.False(Tappable(tile));
+        Assert.False(Play.Tappable(tile));
         Assert.Equal(1, PlayerPrefs.GetInt("WatchedAdInGame"));
         Restart(prefs);
         Assert.True(Globals.playerStats.watchedAdInGame);
@@ -263,7 +220,7 @@ public class EncounterTests
     [Fact]
     public void Job11_Artefacts_SlotsOpenWithLevels_TappedFireballHitsTheNextTappedMonster_ThenCoolsDown()
     {
-        Enter();
+        Play.Enter();
         ArtefactSlot[] slots = Player.instance.artefactSlots;
         Assert.All(slots, s => Assert.True(s.lockObject.activeSelf));   // level 1: all four locked
         Assert.False(Play.CanTap("Artefact1"));
@@ -272,21 +229,21 @@ public class EncounterTests
         Assert.False(slots[0].lockObject.activeSelf);
         Assert.True(slots[1].lockObject.activeSelf);
         Assert.Equal("Fireball", slots[0].artefactImage.sprite.name);
-        Location monster = PlaceMonster();
-        TapTile(monster);
+        Location monster = Play.PlaceMonster();
+        Play.TapTile(monster);
         Play.Tap("Artefact1");
         Assert.Equal("Select target monster", LastMessage());
         Assert.Equal("8", Play.Text("Artefact1CoolDownText"));
         Assert.False(Play.CanTap("Artefact1"));
-        TapTile(monster);                                 // 21 damage: more than a first-dungeon monster has
+        Play.TapTile(monster);                            // 21 damage: more than a first-dungeon monster has
         Assert.NotEqual(Location.Contains.monster, monster.contains);
 
         for (int turn = 7; turn >= 1; turn--)             // each revealed tile is a turn
         {
-            TapTile(FreeTile());
+            Play.TapTile(Play.FreeTile());
             Assert.Equal(turn.ToString(), Play.Text("Artefact1CoolDownText"));
         }
-        TapTile(FreeTile());
+        Play.TapTile(Play.FreeTile());
         Assert.True(Play.CanTap("Artefact1"));
 
         Player.instance.IncreaseLevel(true, 25);          // level 30: slots 2 and 3, critical strike and healing
@@ -302,7 +259,7 @@ public class EncounterTests
     [Fact]
     public void CardOffer_GemCardsGiveAreaPlusThreeOrFour_MaterialCardsAreaPlusTwoToFour_OthersTwiceATreasure()
     {
-        Enter();
+        Play.Enter();
         Location tile = PlaceEncounter(SpecialEncounterType.specialOffer);
         SpecialOffer offer = AreaManager.instance.specialOffer;
         for (int i = 0; i < 20; i++)
@@ -318,7 +275,7 @@ public class EncounterTests
     [Fact]
     public void Well_HealsTenToTwentyPercentButAtLeastFive_OrHurtsFourToEightPercent()
     {
-        Enter();
+        Play.Enter();
         Globals.playerStats.HP[0] = 30;                   // 10 % of it is under the floor of 5
         Location tile = PlaceEncounter(SpecialEncounterType.well);
         SpecialEncounterWell well = AreaManager.instance.specialEncounterWell;
@@ -339,19 +296,19 @@ public class EncounterTests
     [Fact]
     public void QuestGiver_RejectTakesNoSlot_OtherKillsDoNotCount_NoGiverWhenSlotsAreFull_AnExpiredQuestFreesItsSlot()
     {
-        Enter();
+        Play.Enter();
         Location tile = PlaceEncounter(SpecialEncounterType.quest);
-        TapTile(tile);
-        TapTile(tile);
+        Play.TapTile(tile);
+        Play.TapTile(tile);
         Play.Tap("RejectQuest");
         Assert.All(LocalQuestManager.instance.localQuestsInGame, q => Assert.False(q.localQuest.active));
-        Assert.False(Tappable(tile));
+        Assert.False(Play.Tappable(tile));
 
         for (int n = 0; n < 2; n++)
         {
             tile = PlaceEncounter(SpecialEncounterType.quest);
-            TapTile(tile);
-            TapTile(tile);
+            Play.TapTile(tile);
+            Play.TapTile(tile);
             Play.Tap("AcceptQuest");
         }
         LocalQuestInGame slot = LocalQuestManager.instance.localQuestsInGame[0];
@@ -407,10 +364,10 @@ public class EncounterTests
     [Fact]
     public void PassivePowers_FireByTheirChance_AtTheirPointOfTheFight()
     {
-        Enter();
-        Location near = PlaceMonster();
-        TapTile(near);                                    // a second monster in sight, for Thor's hammer
-        Location tile = PlaceMonster();
+        Play.Enter();
+        Location near = Play.PlaceMonster();
+        Play.TapTile(near);                               // a second monster in sight, for Thor's hammer
+        Location tile = Play.PlaceMonster();
         ArtefactsManager am = ArtefactsManager.instance;
         Player p = Player.instance;
         System.Func<MonsterLocation, bool>[] powers = {
@@ -442,7 +399,7 @@ public class EncounterTests
     [Fact]
     public void Reincarnation_RevivesOnceADungeonWithItsShareOfHP_TheNextDeathIsGameOver()
     {
-        Enter();
+        Play.Enter();
         Equip(13);                                        // the phoenix: 40 % of HP
         Player.instance.HP = 1;                           // one blow from death
         FightUntil(() => Player.instance.revivedByArtefact == 1);
@@ -456,18 +413,18 @@ public class EncounterTests
     [Fact]
     public void TappedPowers_InstantDeathOnTheNextTappedMonster_DemoralizeMassAttackAndSeeingEyeAtOnce_AnotherTapDisarms()
     {
-        Enter();
-        Location a = PlaceMonster();
-        TapTile(a);
+        Play.Enter();
+        Location a = Play.PlaceMonster();
+        Play.TapTile(a);
         Equip(1);                                         // a fireball armed, then a tap on another tile
         Play.Tap("Artefact1");
         int hpA = a.monsterLocation.monsterHP;
-        TapTile(FreeTile());
+        Play.TapTile(Play.FreeTile());
         Assert.Null(ArtefactsManager.instance.artefactReadyToFire);
         Assert.Equal(hpA, a.monsterLocation.monsterHP);
-        Location b = PlaceMonster();
-        TapTile(b);
-        Location hidden = PlaceMonster();
+        Location b = Play.PlaceMonster();
+        Play.TapTile(b);
+        Location hidden = Play.PlaceMonster();
 
         Equip(10);                                        // war cry: every monster in sight loses 2 strength
         int strA = a.monsterLocation.monsterStrength, strB = b.monsterLocation.monsterStrength;
@@ -489,10 +446,10 @@ public class EncounterTests
         Assert.Equal(Location.Contains.monster, hidden.contains);
 
         Equip(6);                                         // death touch: the next tapped monster dies
-        TapTile(hidden);
+        Play.TapTile(hidden);
         Play.Tap("Artefact1");
         Assert.Equal("Select target monster", LastMessage());
-        TapTile(hidden);
+        Play.TapTile(hidden);
         Assert.NotEqual(Location.Contains.monster, hidden.contains);
     }
 

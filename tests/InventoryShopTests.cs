@@ -11,29 +11,6 @@ public class InventoryShopTests
 {
     // ---- helpers ----
 
-    /// <summary>A prefs file holding saved progress ("key=value" lines), as LoadSave reads it at the start.</summary>
-    static string Saved(string name, params string[] lines)
-    {
-        string path = Path.Combine(Path.GetTempPath(), "inventory-shop-tests-" + name + ".txt");
-        File.WriteAllLines(path, lines.Select(l => l.Replace('=', '\t')));
-        return path;
-    }
-
-    static void Menu(int seed = 1, string prefs = null)
-    {
-        Play.Start(seed, prefs);
-        Play.Tap("Start");
-    }
-
-    /// <summary>Opens the main menu's daily chest and taps it shut; ChestOpened raises one equipped piece.</summary>
-    static Equipment OpenDailyChest()
-    {
-        Play.Tap("DailyChest");
-        string piece = Play.Text("EquipmentReward");
-        while (Play.CanTap("OpenChest")) Play.Tap("OpenChest");
-        return SceneData.equipment.Single(e => e.description == piece);
-    }
-
     static InventorySlot[] Shown()
     {
         return Engine.AllObjects.Select(o => o.GetComponent<InventorySlot>()).Where(s => s != null && s.gameObject.activeInHierarchy).ToArray();
@@ -47,8 +24,6 @@ public class InventoryShopTests
         s.detailButton.onClick.Invoke();
         Play.Wait(Host.SettleSeconds);
     }
-
-    static string Pref(string key) { return PlayerPrefs.GetString(key, ""); }
 
     static ShopManager Shop { get { return ShopManager.instance; } }
 
@@ -65,11 +40,12 @@ public class InventoryShopTests
     [Fact]
     public void Job12_inventory_tabs_item_detail_and_upgrades()
     {
-        string prefs = Saved("job12", "Materials=00007000070000700007", "Artefacts=001050", "Gold=1000");
+        string prefs = Play.Saved("job12", "Materials=00007000070000700007", "Artefacts=001050", "Gold=1000");
         try
         {
-            Menu(3, prefs);
-            Equipment piece = OpenDailyChest();
+            Play.ToMenu(3, prefs);
+            Equipment piece = Play.OpenDailyChest();
+            Assert.NotNull(piece);   // ChestOpened raised one equipped piece
             int[] levels = Globals.playerStats.equipmentLevels, materials = Globals.playerStats.materials;
             Assert.Equal(1, levels[piece.index - 1]);
             bool weapon = piece.equipmentType == Equipment.EquipmentType.weapon;
@@ -106,7 +82,7 @@ public class InventoryShopTests
             Play.Tap("UpgradeArtefact");
             Assert.Equal(gold - cost, (int)Globals.playerStats.gold);
             Assert.Equal(2, fireball.level);
-            Assert.StartsWith("002050", Pref("Artefacts"));
+            Assert.StartsWith("002050", Play.Pref("Artefacts"));
             Assert.Equal(strength + 1, fireball.strength);
             Assert.Contains(">2<", Play.Text("artefactLevelText"));
             Play.Tap("CloseArtefactDetail");
@@ -132,7 +108,7 @@ public class InventoryShopTests
             Play.Tap("Upgrade");
             Assert.Equal(have - 6, materials[piece.material.index - 1]);
             Assert.Equal(2, levels[piece.index - 1]);
-            Assert.Equal(2, int.Parse(Pref("EquipmentLevels").Substring((piece.index - 1) * 5, 5)));
+            Assert.Equal(2, int.Parse(Play.Pref("EquipmentLevels").Substring((piece.index - 1) * 5, 5)));
             Assert.Equal(upgrades + 1, Globals.playerStats.totalUpgradesPerformed);
             Assert.Equal(upgrades + 1, PlayerPrefs.GetInt("TotalUpgradesPerformed"));
             Assert.Contains(">7</color> (" + (have - 6) + ")", Play.Text("materialText"));
@@ -153,7 +129,7 @@ public class InventoryShopTests
     [Fact]
     public void Inventory_lists_owned_pieces_by_category_owned_treasures_and_empty_locked_artefacts()
     {
-        Menu();
+        Play.ToMenu();
         int[] levels = Globals.playerStats.equipmentLevels;
         levels[0] = 1;   // the knight's sword (equipped)
         levels[3] = 2;   // the knight's shield (equipped)
@@ -250,10 +226,10 @@ public class InventoryShopTests
     [Fact]
     public void Job13_shop_offers_buying_materials_and_gold_the_ad_and_unpaid_store()
     {
-        string prefs = Saved("job13", "Gems=00010");
+        string prefs = Play.Saved("job13", "Gems=00010");
         try
         {
-            Menu(1, prefs);
+            Play.ToMenu(1, prefs);
             Play.Tap("Shop");
             AssertCounterShowsTimeLeft();
 
@@ -281,7 +257,7 @@ public class InventoryShopTests
             Play.Tap("Buy");
             Assert.Equal(gold + 500, (int)Globals.playerStats.gold);
             Assert.Equal(5, Globals.playerStats.gems[0]);
-            Assert.Equal("00005", Pref("Gems"));
+            Assert.Equal("00005", Play.Pref("Gems"));
             Assert.False(Play.CanTap("BuyGold2"));
 
             // the video ad: gold once, then the slot is used up
@@ -312,12 +288,12 @@ public class InventoryShopTests
         TestStore.paid = true;
         try
         {
-            Menu();
+            Play.ToMenu();
             Play.Tap("Shop");
             ShopSlot pack = Shop.shopSlotsGems[1];
             Play.Tap("BuyGemPack2");
             Assert.Equal(pack.itemQuantity + pack.bonus, Globals.playerStats.gems[0]);
-            Assert.Equal((pack.itemQuantity + pack.bonus).ToString("D5"), Pref("Gems"));
+            Assert.Equal((pack.itemQuantity + pack.bonus).ToString("D5"), Play.Pref("Gems"));
             Assert.Equal(Helpers.NumberToString(pack.itemQuantity + pack.bonus), Play.Text("ShopGems"));
 
             Play.Tap("BuyDoubleGold");
@@ -332,14 +308,14 @@ public class InventoryShopTests
     [Fact]
     public void Shop_offer_is_kept_until_its_refresh_time_then_rolls_every_three_hours()
     {
-        string prefs = Saved("offer", "NextShopRefresh=" + DateTime.Now.AddHours(1).ToBinary(), "WatchedAdInShop=1",
+        string prefs = Play.Saved("offer", "NextShopRefresh=" + DateTime.Now.AddHours(1).ToBinary(), "WatchedAdInShop=1",
             "ShopGemsTypes1=1", "ShopGemsTypes2=1", "ShopGemsTypes3=1", "ShopGemsTypes4=1", "ShopGemsTypes5=1", "ShopGemsTypes6=1",
             "ShopMaterialsTypes1=3", "ShopMaterialsQuantities1=9", "ShopMaterialsTypes2=2", "ShopMaterialsQuantities2=5",
             "ShopMaterialsTypes3=1", "ShopMaterialsQuantities3=4", "ShopSlotInSale=-1");
         try
         {
             // the saved offer stands while its time has not come, and the ad stays used
-            Menu(1, prefs);
+            Play.ToMenu(1, prefs);
             Play.Tap("Shop");
             Assert.Same(SceneData.materials[2], Shop.shopSlotsMaterials[0].treasure);
             Assert.Equal("9", Play.Text("Material1QuantityText"));
@@ -351,7 +327,7 @@ public class InventoryShopTests
             Globals.playerStats.nextShopRefresh = due;
             Play.Wait(1f);
             Assert.Equal(due.AddHours(3), Globals.playerStats.nextShopRefresh);
-            Assert.Equal(due.AddHours(3).ToBinary().ToString(), Pref("NextShopRefresh"));
+            Assert.Equal(due.AddHours(3).ToBinary().ToString(), Play.Pref("NextShopRefresh"));
             Assert.InRange(Globals.playerStats.shopMaterialsQuantities[0], 3, 6);
             Assert.InRange(Globals.playerStats.shopMaterialsQuantities[2], 5, 10);
             Assert.True(Play.CanTap("WatchAd"));

@@ -8,20 +8,6 @@ using Xunit;
 /// <summary>The main menu's own jobs: daily chest, quests, options, cloud save, links and Escape, the Easter offer, progress kept.</summary>
 public class MainMenuTests
 {
-    static void ToMenu(int seed = 1, string prefs = null)
-    {
-        Play.Start(seed, prefs);
-        Play.Tap("Start");
-    }
-
-    /// <summary>Taps the open daily chest step by step (gem, material, gold, close) until it has closed.</summary>
-    static void OpenDailyChest()
-    {
-        Play.Tap("DailyChest");
-        for (int i = 0; i < 6 && Play.CanTap("OpenChest"); i++) Play.Tap("OpenChest");
-        Assert.False(Play.CanTap("OpenChest"));
-    }
-
     static AudioSource Music() { return GameObject.FindGameObjectWithTag("MusicAudioSource").GetComponent<AudioSource>(); }
 
     static bool IsOn(string toggle) { return Host.Targets().OfType<Toggle>().Single(t => t.name == toggle).isOn; }
@@ -32,12 +18,12 @@ public class MainMenuTests
     [Fact]
     public void DailyChestPaysOnceThenLocksForFourHours()
     {
-        ToMenu(3);
+        Play.ToMenu(3);
         int gold = Globals.playerStats.gold;
         Assert.True(Play.CanTap("DailyChest"));
         Assert.Equal("", PlayerPrefs.GetString("LastTreasureGeneration"));
 
-        OpenDailyChest();
+        Play.OpenDailyChest();
 
         int paid = Globals.playerStats.gold - gold;
         Assert.InRange(paid, (30 + 13) * 2, (69 + 13) * 3);   // dungeon 1, daily: (Range(30, 70) + 13) * Range(2, 4)
@@ -56,7 +42,7 @@ public class MainMenuTests
     [Fact]
     public void ChestRewardsFollowTheDailyMultiplier()
     {
-        ToMenu();
+        Play.ToMenu();
         TreasureManager tm = TreasureManager.instance;
         tm.dailyReward = true;
         Globals.actualDungeon = 0;
@@ -89,7 +75,7 @@ public class MainMenuTests
             foreach (int minutesAgo in new[] { 239, 241 })
             {
                 File.WriteAllText(path, "LastTreasureGeneration\t" + DateTime.Now.AddMinutes(-minutesAgo).ToBinary() + "\n");
-                ToMenu(1, path);
+                Play.ToMenu(1, path);
                 bool locked = minutesAgo < 240;
                 Assert.Equal(!locked, Play.CanTap("DailyChest"));
                 Assert.Equal(locked, DailyReward.instance.counterText.enabled);
@@ -103,7 +89,7 @@ public class MainMenuTests
     [Fact]
     public void QuestsShowTheStatisticsAndPayAReachedLevelOnce()
     {
-        ToMenu();
+        Play.ToMenu();
         Globals.playerStats.totalMonstersKilled = 12;   // kills of earlier fights
         int gold = Globals.playerStats.gold;
         Play.Tap("Quests");
@@ -126,7 +112,7 @@ public class MainMenuTests
     [Fact]
     public void QuestLevelsPayByLevelEndInCompletedAndRaiseTheWarning()
     {
-        ToMenu();
+        Play.ToMenu();
         Assert.False(ObjectLinks.instance.questsWarning.activeInHierarchy);
         Globals.playerStats.questMonstersKilled = 5;   // past the fifth level
         Globals.playerStats.totalMonstersKilled = 2000;
@@ -156,7 +142,7 @@ public class MainMenuTests
         string path = TempPrefs();
         try
         {
-            ToMenu(1, path);
+            Play.ToMenu(1, path);
             Assert.True(Music().isPlaying);
             Play.Tap("Options");
             Play.Tap("Music");
@@ -165,7 +151,7 @@ public class MainMenuTests
             Play.Tap("Sounds");
             Assert.False(Globals.playerStats.sounds);
 
-            ToMenu(2, path);
+            Play.ToMenu(2, path);
             Assert.False(Globals.playerStats.sounds);
             Assert.False(Globals.playerStats.music);
             Assert.False(Music().isPlaying);
@@ -184,7 +170,7 @@ public class MainMenuTests
     [Fact]
     public void PauseMenuSoundSwitchesAgreeWithTheOptions()
     {
-        ToMenu();
+        Play.ToMenu();
         Play.Tap("Play");
         Play.Tap("Enter");
         Play.Tap("Pause");
@@ -211,7 +197,7 @@ public class MainMenuTests
     [Fact]
     public void CloudBackupRestoresGoldAfterARestart()
     {
-        ToMenu();
+        Play.ToMenu();
         Play.Tap("Options");
         Play.Tap("CloudSave");
         Assert.True(Play.CanTap("Backup") && Play.CanTap("Restore"));
@@ -222,7 +208,7 @@ public class MainMenuTests
         Play.Tap("CloseCloud");
         Play.Tap("CloseOptions");
 
-        OpenDailyChest();
+        Play.OpenDailyChest();
         Assert.NotEqual(backedUp, (int)Globals.playerStats.gold);
 
         Play.Tap("Options");
@@ -243,7 +229,7 @@ public class MainMenuTests
     [Fact]
     public void LinksOpenTheirAddressesAndEscapeQuits()
     {
-        ToMenu();
+        Play.ToMenu();
         Play.Tap("Options");
         TextWriter console = Console.Out;
         StringWriter printed = new StringWriter();
@@ -265,7 +251,7 @@ public class MainMenuTests
     [Fact]
     public void EscapeDoesNotQuitInADungeon()
     {
-        ToMenu();
+        Play.ToMenu();
         Play.Tap("Play");
         Play.Tap("Enter");
         Engine.PressKey(KeyCode.Escape);
@@ -277,7 +263,7 @@ public class MainMenuTests
     [Fact]
     public void EasterOfferStaysHiddenAfterItsEndDate()
     {
-        ToMenu();
+        Play.ToMenu();
         Assert.Equal(0, PlayerPrefs.GetInt("LimitedOfferEaster2018"));   // never bought: only the date hides it
         Assert.False(LimitedShopOffer.instance.limitedOffer.gameObject.activeInHierarchy);
         Assert.False(Play.CanTap("EasterOffer"));
@@ -294,8 +280,8 @@ public class MainMenuTests
         string path = TempPrefs();
         try
         {
-            ToMenu(1, path);
-            OpenDailyChest();
+            Play.ToMenu(1, path);
+            Play.OpenDailyChest();
             Player.instance.IncreaseLevel(true);   // as the wizard sells it
             Play.Tap("Options");
             Play.Tap("Sounds");
@@ -306,7 +292,7 @@ public class MainMenuTests
             Play.Tap("Shop");
             string material1 = Play.Text("Material1QuantityText");
 
-            ToMenu(2, path);
+            Play.ToMenu(2, path);
             Assert.Equal(gold.ToString(), Play.Text("Gold"));
             Assert.Equal("2", Play.Text("Level"));
             Assert.Equal(collected, Globals.playerStats.totalGoldCollected);
