@@ -15,10 +15,14 @@ public static class Host
     /// <summary>Seconds of frames run after each command.</summary>
     public const float SettleSeconds = 3f;
 
+    /// <summary>Every text visible after a frame of the last command, as "name: text", in the order first seen.</summary>
+    static List<string> seen = new List<string>();
+
     /// <summary>A fresh world with the game's two scenes, scene 0 loaded and run for a few seconds.</summary>
     public static void Start(string prefsPath)
     {
         Engine.Clear();
+        seen.Clear();
         PlayerPrefs.path = prefsPath;
         Scenes.Register();
         SceneManager.LoadSceneAsync(0);
@@ -42,6 +46,24 @@ public static class Host
     }
 
     static bool Shown(Graphic g) { return g != null && g.enabled && g.color.a > 0.01f; }
+
+    /// <summary>The visible texts, in draw order, as "name: text".</summary>
+    static List<string> VisibleTexts()
+    {
+        return DrawOrder().Select(go => go.GetComponent<Text>()).Where(t => Shown(t) && t.text.Trim().Length > 0)
+            .Select(t => t.name + ": " + t.text.Replace("\n", " / ")).ToList();
+    }
+
+    /// <summary>Runs that many seconds of frames, noting the texts visible after each.</summary>
+    static void Run(float seconds)
+    {
+        seen.Clear();
+        for (int i = 0; i < (int)Math.Round(seconds / Engine.DeltaTime) && !Engine.quit; i++)
+        {
+            Engine.Step();
+            seen.AddRange(VisibleTexts().Except(seen));
+        }
+    }
 
     /// <summary>An enabled full-screen fader catches every tap beneath it.</summary>
     static bool Blocks(GameObject go)
@@ -92,15 +114,15 @@ public static class Host
         {
             case "tap":
                 if (words.Length < 2 || !Tap(words[1])) error = "nothing to tap: " + (words.Length < 2 ? "" : words[1]);
-                Engine.Run(SettleSeconds);
+                Run(SettleSeconds);
                 break;
             case "wait":
-                Engine.Run(words.Length > 1 && float.TryParse(words[1], System.Globalization.NumberStyles.Float,
+                Run(words.Length > 1 && float.TryParse(words[1], System.Globalization.NumberStyles.Float,
                     System.Globalization.CultureInfo.InvariantCulture, out float s) ? s : SettleSeconds);
                 break;
             case "key":
                 Engine.PressKey(KeyCode.Escape);
-                Engine.Run(SettleSeconds);
+                Run(SettleSeconds);
                 break;
             default:
                 error = "commands: tap N | tap NAME | wait SECONDS | key Escape";
@@ -109,7 +131,8 @@ public static class Host
         return error;
     }
 
-    /// <summary>The screen as text: visible texts, visible sprites with positions, numbered tap targets.</summary>
+    /// <summary>The screen as text: visible texts, visible sprites with positions, numbered tap targets; then the texts
+    /// that the last command's frames showed and that are gone.</summary>
     public static void Print(TextWriter o)
     {
         o.WriteLine("=== screen at " + Engine.time.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + " s ===");
@@ -128,5 +151,8 @@ public static class Host
         for (int i = 0; i < targets.Count; i++)
             o.WriteLine("  " + (i + 1) + ") " + targets[i].name + (targets[i] is Toggle t ? (t.isOn ? " [on]" : " [off]") : "")
                         + (targets[i] is EventTrigger ? " at " + targets[i].transform.position : ""));
+        List<string> gone = seen.Except(VisibleTexts()).ToList();
+        if (gone.Count > 0) o.WriteLine("shown for a moment:");
+        foreach (string line in gone) o.WriteLine("  " + line);
     }
 }

@@ -24,6 +24,7 @@ public static class Program
             if (error.Length > 0) Console.WriteLine(error);
             if (!Engine.quit) Host.Print(Console.Out);
         }
+        if (!Engine.quit) PlayerPrefs.Save();   // the end of input ends the game: its prefs are written, as at a quit
         Console.WriteLine(Engine.quit ? "The game quit." : "End of input.");
     }
 }

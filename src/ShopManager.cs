@@ -82,6 +82,7 @@ public class ShopManager : MonoBehaviour
     {
         shopCounter.enabled = false;
         shopMenu.Hide();
+        CharacterInfo.instance.RefreshValuables();
     }
 
     /// <summary>

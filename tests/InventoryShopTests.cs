@@ -275,9 +275,10 @@ public class InventoryShopTests
             Assert.False(Globals.playerStats.doubleGold);
             Assert.Equal(gold, (int)Globals.playerStats.gold);
 
-            // back in the main menu the gold counter shows the new balance
+            // back in the main menu the gold and gem counters show the new balances
             Play.Tap("CloseShop");
             Assert.Equal(Helpers.NumberToString(gold), Play.Text("Gold"));
+            Assert.Equal("5", Play.Text("Gems"));
         }
         finally { File.Delete(prefs); }
     }

@@ -195,34 +195,54 @@ public class MainMenuTests
 
     // Job 17
     [Fact]
-    public void CloudBackupRestoresGoldAfterARestart()
+    public void CloudBackupRestoresGoldAndArtefactsAfterARestartAndAtTheNextStart()
     {
-        Play.ToMenu();
-        Play.Tap("Options");
-        Play.Tap("CloudSave");
-        Assert.True(Play.CanTap("Backup") && Play.CanTap("Restore"));
-        Play.Tap("Backup");
-        Play.Tap("Confirm");
-        Assert.Equal("Backup was successful.", Play.Text("CloudStatus"));
-        int backedUp = Globals.playerStats.gold;
-        Play.Tap("CloseCloud");
-        Play.Tap("CloseOptions");
+        string prefs = Play.Saved("job17", "Artefacts=001", "Gold=1000");
+        try
+        {
+            Play.ToMenu(1, prefs);
+            Play.Tap("Options");
+            Play.Tap("CloudSave");
+            Assert.True(Play.CanTap("Backup") && Play.CanTap("Restore"));
+            Play.Tap("Backup");
+            Play.Tap("Confirm");
+            Assert.Equal("Backup was successful.", Play.Text("CloudStatus"));
+            int backedUp = Globals.playerStats.gold;
+            Play.Tap("CloseCloud");
+            Play.Tap("CloseOptions");
 
-        Play.OpenDailyChest();
-        Assert.NotEqual(backedUp, (int)Globals.playerStats.gold);
+            // after the backup the Fireball is upgraded for gold
+            Play.Tap("Inventory");
+            Play.Tap("TabArtefacts");
+            Play.Tap("Slot(Clone)");
+            Play.Tap("UpgradeArtefact");
+            Assert.StartsWith("002", Play.Pref("Artefacts"));
+            Assert.NotEqual(backedUp, (int)Globals.playerStats.gold);
+            Play.Tap("CloseArtefactDetail");
+            Play.Tap("CloseInventory");
 
-        Play.Tap("Options");
-        Play.Tap("CloudSave");
-        Play.Tap("Restore");
-        Play.Tap("Confirm");
-        Assert.Equal("Loading backup successful.", Play.Text("CloudStatus"));
-        Assert.Equal(backedUp, (int)Globals.playerStats.gold);
-        Assert.Equal(backedUp, CodeStage.AntiCheat.Storage.ObscuredPrefs.GetInt("Gold", 0));
-        Play.Tap("RestartGame");
-        Play.Wait(8f);
-        Play.Tap("Start");
-        Assert.Equal(backedUp.ToString(), Play.Text("Gold"));
-        Assert.Equal("1", Play.Text("Level"));
+            Play.Tap("Options");
+            Play.Tap("CloudSave");
+            Play.Tap("Restore");
+            Play.Tap("Confirm");
+            Assert.Equal("Loading backup successful.", Play.Text("CloudStatus"));
+            Assert.Equal(backedUp, (int)Globals.playerStats.gold);
+            Assert.Equal(backedUp, CodeStage.AntiCheat.Storage.ObscuredPrefs.GetInt("Gold", 0));
+            Play.Tap("RestartGame");
+            Play.Wait(8f);
+            Play.Tap("Start");
+            Assert.Equal(Helpers.NumberToString(backedUp), Play.Text("Gold"));
+            Assert.Equal(1, EquipmentManager.instance.artefacts[0].level);
+
+            // the game quits; the next start loads the restored gold and artefact level from the file
+            Engine.PressKey(KeyCode.Escape);
+            Play.Wait(0.1f);
+            Assert.True(Engine.quit);
+            Play.ToMenu(1, prefs);
+            Assert.Equal(Helpers.NumberToString(backedUp), Play.Text("Gold"));
+            Assert.Equal(1, EquipmentManager.instance.artefacts[0].level);
+        }
+        finally { File.Delete(prefs); }
     }
 
     // Job 19

@@ -137,7 +137,8 @@ namespace UnityEngine
     {
         public static int targetFrameRate;
         public static void OpenURL(string url) { Console.WriteLine("OpenURL " + url); }
-        public static void Quit() { Engine.quit = true; }
+        /// <summary>Ends the run and writes PlayerPrefs, as the engine does when the application quits.</summary>
+        public static void Quit() { Engine.quit = true; PlayerPrefs.Save(); }
     }
 
     public static class Debug
