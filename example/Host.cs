@@ -47,12 +47,15 @@ public static class Host
 
     static bool Shown(Graphic g) { return g != null && g.enabled && g.color.a > 0.01f; }
 
-    /// <summary>The visible texts, in draw order, as "name: text".</summary>
-    static List<string> VisibleTexts()
+    /// <summary>That object's visible text as "name: text", or null.</summary>
+    static string TextLine(GameObject go)
     {
-        return DrawOrder().Select(go => go.GetComponent<Text>()).Where(t => Shown(t) && t.text.Trim().Length > 0)
-            .Select(t => t.name + ": " + t.text.Replace("\n", " / ")).ToList();
+        Text text = go.GetComponent<Text>();
+        return Shown(text) && text.text.Trim().Length > 0 ? go.name + ": " + text.text.Replace("\n", " / ") : null;
     }
+
+    /// <summary>The visible texts, in draw order, as "name: text".</summary>
+    static List<string> VisibleTexts() { return DrawOrder().Select(TextLine).Where(l => l != null).ToList(); }
 
     /// <summary>Runs that many seconds of frames, noting the texts visible after each.</summary>
     static void Run(float seconds)
@@ -138,9 +141,8 @@ public static class Host
         o.WriteLine("=== screen at " + Engine.time.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) + " s ===");
         foreach (GameObject go in DrawOrder())
         {
-            Text text = go.GetComponent<Text>();
-            if (Shown(text) && text.text.Trim().Length > 0)
-                o.WriteLine("  " + go.name + ": " + text.text.Replace("\n", " / "));
+            string line = TextLine(go);
+            if (line != null) o.WriteLine("  " + line);
             Image image = go.GetComponent<Image>();
             SpriteRenderer sr = go.GetComponent<SpriteRenderer>();
             Sprite sprite = Shown(image) && image.sprite != null ? image.sprite : sr != null && sr.enabled && sr.sprite != null ? sr.sprite : null;
@@ -153,6 +155,6 @@ public static class Host
                         + (targets[i] is EventTrigger ? " at " + targets[i].transform.position : ""));
         List<string> gone = seen.Except(VisibleTexts()).ToList();
         if (gone.Count > 0) o.WriteLine("shown for a moment:");
-        foreach (string line in gone) o.WriteLine("  " + line);
+        foreach (string moment in gone) o.WriteLine("  " + moment);
     }
 }

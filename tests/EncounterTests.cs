@@ -18,6 +18,15 @@ public class EncounterTests
         return tile;
     }
 
+    /// <summary>An encounter of that type placed on a free tile, revealed, then tapped again to meet it.</summary>
+    static Location Meet(SpecialEncounterType type)
+    {
+        Location tile = PlaceEncounter(type);
+        Play.TapTile(tile);   // reveal
+        Play.TapTile(tile);   // meet: its window opens
+        return tile;
+    }
+
     /// <summary>Fights: taps the monster in sight, or places and reveals a new one when it is gone, until done.</summary>
     static void FightUntil(System.Func<bool> done)
     {
@@ -45,9 +54,7 @@ public class EncounterTests
     public void Job9_CardOffer_FlipOneCardForItsReward_ClosingWithoutAPickKeepsTheMerchant()
     {
         Play.Enter();
-        Location tile = PlaceEncounter(SpecialEncounterType.specialOffer);
-        Play.TapTile(tile);                              // reveal: the merchant
-        Play.TapTile(tile);                              // talk: three face-down cards
+        Location tile = Meet(SpecialEncounterType.specialOffer);   // the merchant: three face-down cards
         Assert.True(Play.CanTap("Card1") && Play.CanTap("Card2") && Play.CanTap("Card3"));
         SpecialOfferSlot[] cards = AreaManager.instance.specialOffer.slots;
         Assert.All(cards, c => Assert.True(c.cardImage.sprite.name == "cardBack" && !c.amountText.enabled));
@@ -70,9 +77,7 @@ public class EncounterTests
     {
         string prefs = System.IO.Path.GetTempFileName();
         Play.Enter(1, prefs);
-        Location tile = PlaceEncounter(SpecialEncounterType.wizard);
-        Play.TapTile(tile);
-        Play.TapTile(tile);
+        Location tile = Meet(SpecialEncounterType.wizard);
         Assert.Equal("2", Play.Text("priceText"));       // level 1: 100 gold / 50 a gem * 0.55, rounded, + 1
         Assert.False(Play.CanTap("BuyLevel"));           // no gems yet
         Play.Tap("CloseWizard");
@@ -93,9 +98,7 @@ public class EncounterTests
     public void Job9_Well_DrinkingHealsOrHurts()
     {
         Play.Enter();
-        Location tile = PlaceEncounter(SpecialEncounterType.well);
-        Play.TapTile(tile);
-        Play.TapTile(tile);
+        Location tile = Meet(SpecialEncounterType.well);
         int hp = Player.instance.HP;
         Play.Tap("Drink");
         int change = Player.instance.HP - hp;            // of the Knight's 45 HP: heal 5 to 9, or hurt 2 to 4
@@ -107,9 +110,7 @@ public class EncounterTests
     public void Job9_Fountain_InvincibleForThreeBlows()
     {
         Play.Enter();
-        Location tile = PlaceEncounter(SpecialEncounterType.fountain);
-        Play.TapTile(tile);
-        Play.TapTile(tile);
+        Location tile = Meet(SpecialEncounterType.fountain);
         Assert.Equal("invincible 3x", Play.Text("Invincible"));
         Assert.Equal("Fruit of the tree of invulnerability", LastMessage());
         Assert.False(Play.Tappable(tile));
@@ -124,16 +125,12 @@ public class EncounterTests
     public void Job9_Teleports_TwoFloorsDownOrToTheBottom_NeverPastTheLastFloor()
     {
         Play.Enter();
-        Location tile = PlaceEncounter(SpecialEncounterType.teleport2floors);
-        Play.TapTile(tile);
-        Play.TapTile(tile);
+        Location tile = Meet(SpecialEncounterType.teleport2floors);
         Assert.Equal("A portal two floors down. Step in?", Play.Text("teleportText"));
         Play.Tap("Teleport");
         Assert.Equal(3, Globals.actualDungeonFloor);
 
-        tile = PlaceEncounter(SpecialEncounterType.teleportToBottom);
-        Play.TapTile(tile);
-        Play.TapTile(tile);
+        tile = Meet(SpecialEncounterType.teleportToBottom);
         Play.Tap("Teleport");
         Assert.Equal(Globals.floorsInDungeon, Globals.actualDungeonFloor);
 
@@ -146,9 +143,7 @@ public class EncounterTests
     public void Job9_QuestGiver_AcceptCountKillsOrPickupsThenTheRewardFreesTheSlot()
     {
         Play.Enter();
-        Location tile = PlaceEncounter(SpecialEncounterType.quest);
-        Play.TapTile(tile);
-        Play.TapTile(tile);
+        Location tile = Meet(SpecialEncounterType.quest);
         Assert.Equal("New quest", Play.Text("titleText"));
         string reward = Play.Text("rewardText");
         Play.Tap("AcceptQuest");
@@ -297,9 +292,7 @@ public class EncounterTests
     public void QuestGiver_RejectTakesNoSlot_OtherKillsDoNotCount_NoGiverWhenSlotsAreFull_AnExpiredQuestFreesItsSlot()
     {
         Play.Enter();
-        Location tile = PlaceEncounter(SpecialEncounterType.quest);
-        Play.TapTile(tile);
-        Play.TapTile(tile);
+        Location tile = Meet(SpecialEncounterType.quest);
         Play.Tap("RejectQuest");
         Assert.All(LocalQuestManager.instance.localQuestsInGame, q => Assert.False(q.localQuest.active));
         Assert.False(Play.Tappable(tile));
