@@ -19,14 +19,14 @@ public static class Host
     static List<string> seen = new List<string>();
 
     /// <summary>A fresh world with the game's two scenes, scene 0 loaded and run for a few seconds.</summary>
-    public static void Start(string prefsPath)
+    public static void Start(string prefsPath, float seconds = 8f)
     {
         Engine.Clear();
         seen.Clear();
         PlayerPrefs.path = prefsPath;
         Scenes.Register();
         SceneManager.LoadSceneAsync(0);
-        Engine.Run(8f);
+        Engine.Run(seconds);
     }
 
     /// <summary>Draw order: a parent before its children, earlier siblings before later ones (later ones lie on top).</summary>

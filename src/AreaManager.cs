@@ -592,6 +592,7 @@ public class AreaManager : MonoBehaviour
 						hexaTiles[randomRow,randomColumn].contains = Location.Contains.monster;
                         hexaTiles[randomRow, randomColumn].monsterLocation.InitForGame(hexaTiles[randomRow, randomColumn], _dungeon,false);
 						monstersInDungeon++;
+						Globals.monstersTotal++;
 					}
 				}
 

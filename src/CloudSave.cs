@@ -141,7 +141,7 @@ public class CloudSave : MonoBehaviour
 
      void SaveRead(SavedGameRequestStatus _status, byte[] _data)
      {
-        if (_status == SavedGameRequestStatus.Success)
+        if (_status == SavedGameRequestStatus.Success && _data.Length > 0)
         {
             string dataString = System.Text.Encoding.ASCII.GetString(_data);
             LoadSaveString(dataString);

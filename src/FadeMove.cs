@@ -87,8 +87,8 @@ public class FadeMove : MonoBehaviour
     {
         this.enabled = false;
 
-        pos.x = moveCurveX.Evaluate(lerpValue);
-        pos.y = moveCurveY.Evaluate(lerpValue);
+        pos.x = moveCurveX.Evaluate(endLerpValue);
+        pos.y = moveCurveY.Evaluate(endLerpValue);
         rt.localPosition = pos;
         SetColor(1f - endLerpValue);
 

@@ -103,7 +103,7 @@ public class FadeScale : MonoBehaviour
         scale.x = scaleValue;
         scale.y = scaleValue;
         rt.localScale = scale;
-        SetColor(endAlpha);
+        SetColor(Mathf.Lerp(0f, endAlpha, endLerpValue));
 
         if (disableAtEnd)
         {

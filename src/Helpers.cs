@@ -20,15 +20,15 @@ public static class Helpers
         switch (_noOfDecimals)
         {
             case 0:
-                res = number.ToString("#");
+                res = number.ToString("0");
                 break;
 
             case 1:
-                res = number.ToString("#.0");
+                res = number.ToString("0.0");
                 break;
 
             default:
-                res = number.ToString("#.00");
+                res = number.ToString("0.00");
                 break;
         }
 

@@ -150,6 +150,8 @@ public class InventoryManager : MonoBehaviour
 
 	public void ShowTreasures(bool _openWindow = false)
 	{
+		titleText.text = "Inventory";
+
 		count = 0;
 		row = 0;
 		column = 0;
@@ -204,6 +206,8 @@ public class InventoryManager : MonoBehaviour
 
 	public void ShowEquipment(bool _openWindow = false)
 	{
+		titleText.text = "Inventory";
+
 		count = 0;
 		row = 0;
 		column = 0;

@@ -87,6 +87,7 @@ public class InventorySlot : MonoBehaviour
 			slotAmount.text = Helpers.NumberToString(_statValue);
 			slotName.gameObject.SetActive(true);
 			slotAmount.gameObject.SetActive(true);
+			notAvailableImage.gameObject.SetActive(false);
 			slotImage.enabled = true;
 			slotImage.sprite = treasure.treasureSprite;
 			detailButton.interactable = false;

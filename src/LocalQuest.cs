@@ -16,6 +16,8 @@ public class LocalQuest
 	private int _completed;
 	private int _rewardIndex = -1;
 	private int _rewardAmount;
+	// One generator for every quest: quests made in quick succession would share a time seed.
+	private static System.Random rnd = new System.Random();
 	
 	public LocalQuest()
 	{
@@ -28,8 +30,7 @@ public class LocalQuest
 		rewardIndex = -1;
 		rewardAmount = 0;
 		
-		// A fresh System.Random per quest; each of kill and collect has an even chance.
-		System.Random rnd = new System.Random();
+		// Each of kill and collect has an even chance.
 		// Range 0..1, so both cases are covered and type is always assigned.
 		switch (rnd.Next(0, 2)) // max is exclusive
 		{

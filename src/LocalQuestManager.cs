@@ -114,9 +114,10 @@ public class LocalQuestManager : MonoBehaviour
                 
                 bool _found = false;
                 Monster _monsterToKill = null;
+                int _draws = 0;
 
-                // Redraws until a non-boss monster that no active quest already targets; loops
-                // forever if none exists.
+                // Redraws until a non-boss monster that no active quest already targets; after 100
+                // draws, as all of them may be taken, a targeted one is accepted too.
                 do
                 {
                     _found = true;
@@ -136,12 +137,13 @@ public class LocalQuestManager : MonoBehaviour
 
                         foreach(LocalQuestInGame _actQuest in localQuestsInGame)
                         {
-                            if(_actQuest.localQuest.active && _actQuest.localQuest.monsterToKillIndex == _quest.monsterToKillIndex)
+                            if(_draws < 100 && _actQuest.localQuest.active && _actQuest.localQuest.monsterToKillIndex == _quest.monsterToKillIndex)
                             {
                                 _found = false;
                             }
                         }
                     }
+                    _draws++;
                 }
                 while(!_found);
 
@@ -164,6 +166,7 @@ public class LocalQuestManager : MonoBehaviour
                 _quest.type = LocalQuestType.collect;
                 
                 bool _found = false;
+                int _draws = 0;
                 
                 do
                 {
@@ -187,15 +190,16 @@ public class LocalQuestManager : MonoBehaviour
                             }
                     }
 
-                    // Rejects treasures already requested by an active quest; loops forever if all
-                    // are taken.
+                    // Rejects treasures already requested by an active quest; after 100 draws, as all
+                    // of them may be taken, a requested one is accepted too.
                     foreach(LocalQuestInGame _actQuest in localQuestsInGame)
                     {
-                        if(_actQuest.localQuest.active && _actQuest.localQuest.treasureToCollectIndex == _quest.treasureToCollectIndex)
+                        if(_draws < 100 && _actQuest.localQuest.active && _actQuest.localQuest.treasureToCollectIndex == _quest.treasureToCollectIndex)
                         {
                             _found = false;
                         }
                     }
+                    _draws++;
                 }
                 while(!_found);
 

@@ -483,11 +483,21 @@ public class Location : MonoBehaviour {
 		case Contains.stairsOrChest:
 			
 			// A second pooled prefab is taken here for the stairs or chest itself, separate from
-			// any chest treasure made in Generate.
+			// any chest treasure made in Generate; a tile that holds none keeps it, so it is released
+			// with the tile.
 			RectTransformFloat _treasure = TreasureManager.instance.GetTreasurePrefab();
 			
 			if (_treasure != null) {
 				
+				_treasure.assigned = true;
+				_treasure.transform.position = transform.position;
+
+				if (locTreasurePrefab == null) {
+
+					locTreasurePrefab = _treasure;
+
+				}
+
 				if (Globals.actualDungeonFloor == Globals.floorsInDungeon && !Globals.infiniteDungeon) {
 						
 					if (locTreasurePrefab != null) {

@@ -241,8 +241,9 @@ public class Player : MonoBehaviour
 
 	/// <summary>
 	/// Below 25% of the starting HP, for example 24 of 100, the artefact gives a shield whose
-	/// counter is so large it never runs out. At or above 25% the shield is removed. This writes
-	/// the backing fields directly, so the property side effects are skipped.
+	/// counter is so large it never runs out. At or above 25% that shield is removed; a three-hit
+	/// shield of SetArtefactShield keeps its hits. This writes the backing fields directly, so the
+	/// property side effects are skipped.
 	/// </summary>
 	public void CheckShieldUnderHP ()
 	{
@@ -254,7 +255,7 @@ public class Player : MonoBehaviour
 				_artefactShieldAdded = artefact.strength;
 				_artefactShield = 20000;
 			}
-			else
+			else if (_artefactShield > 3)
 			{
 				_artefactShieldAdded = 0;
 				_artefactShield = 0;
@@ -276,7 +277,7 @@ public class Player : MonoBehaviour
 			{
 				shieldIcon.enabled = true;
 				shieldText.enabled = true;
-				shieldPS.PlayPS (ragePS.transform.position);
+				shieldPS.PlayPS (shieldPS.transform.position);
 			}
 			shieldText.text = Helpers.NumberToString (shieldAmount);
 		}
@@ -709,11 +710,11 @@ public class Player : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Always animates the first character, whichever one is selected.
+	/// Animates the selected character.
 	/// </summary>
 	public void PlayAnimation (string _animName)
 	{
-		playerAnimators[0].Play (_animName);
+		playerAnimators[Globals.playerStats.selectedChar - 1].Play (_animName);
 	}
 	
 	

@@ -29,6 +29,7 @@ public class SandStormEffect : MonoBehaviour {
 		{
 			endPos = new Vector3 (Random.Range (-2f, 0.3f), Random.Range (-2.25f, -1.4f), 0);
 			t = 0;
+			sandStormPS.Play ();
 			this.enabled = true;
 		}
 	}

@@ -148,11 +148,11 @@ public class ShopManager : MonoBehaviour
         goldAmount.text = Helpers.NumberToString((int)Globals.playerStats.gold);
         purchasedDoubleGold.enabled = Globals.playerStats.doubleGold;
         // Other-slot 1 is double gold and other-slot 0 is the video ad; each button is locked once
-        // it has been used.
+        // it has been used, and the ad's while no ad is ready.
         shopSlotsOther[1].buyButton.interactable = !Globals.playerStats.doubleGold;
 
         videoAdWatched.enabled = Globals.playerStats.watchedAdInShop;
-        shopSlotsOther[0].buyButton.interactable = !Globals.playerStats.watchedAdInShop;
+        shopSlotsOther[0].buyButton.interactable = !Globals.playerStats.watchedAdInShop && Advertisement.IsReady("rewardedVideo");
     }
 
     public void RefreshGems()

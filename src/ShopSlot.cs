@@ -91,8 +91,8 @@ public class ShopSlot : MonoBehaviour {
 					case Currency.videoAd:
 						priceText.text = "Watch ad";
 						quantityText.text = Helpers.NumberToString(itemQuantity);
-						// This interactable value is overwritten to true after the switch unless a
-						// later check disables it again.
+						// This interactable value is overwritten to true after the switch; the check
+						// below disables it again while no ad is ready.
 						buyButton.interactable = Advertisement.IsReady("rewardedVideo");
 						break;
 					case Currency.gems:
@@ -186,6 +186,10 @@ public class ShopSlot : MonoBehaviour {
 		if (currency == Currency.realMoney && !Purchaser.instance.IsInitialized())
 		{
 			priceText.color = Color.grey;
+			buyButton.interactable = false;
+		}
+		if (currency == Currency.videoAd && !Advertisement.IsReady("rewardedVideo"))
+		{
 			buyButton.interactable = false;
 		}
 	}

@@ -156,10 +156,12 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Assumes musicAudioSource was already found by PlayMusic or Update; called before that, it
-	/// throws.
+	/// Finds the music source, as PlayMusic does, when no earlier call or Update poll has found it.
 	/// </summary>
 	public void StopMusic(){
+		if (musicAudioSource == null){
+			musicAudioSource = GameObject.FindGameObjectWithTag("MusicAudioSource").GetComponent<AudioSource>();
+		}
 		if (musicAudioSource.isPlaying){
 			musicAudioSource.Stop();
 		}

@@ -390,6 +390,17 @@ public class EncounterTests
     }
 
     [Fact]
+    public void MagicShield_KeepsItsBlowsBesideTheLastStand_AboveAQuarterOfHP()
+    {
+        Play.Enter();
+        Equip(17, 100f);                                  // the magic shield on every blow of the player
+        Globals.playerStats.equippedArtefact2[0] = 20;    // and the last stand, which gives no shield of its own here
+        EquipmentManager.instance.EnableArtefact(20);
+        FightUntil(() => Player.instance.artefactShield == 2);   // a blow taken on it; two are left
+        Assert.Equal("2", Play.Text("Shield"));
+    }
+
+    [Fact]
     public void Reincarnation_RevivesOnceADungeonWithItsShareOfHP_TheNextDeathIsGameOver()
     {
         Play.Enter();

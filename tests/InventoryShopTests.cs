@@ -260,7 +260,17 @@ public class InventoryShopTests
             Assert.Equal("00005", Play.Pref("Gems"));
             Assert.False(Play.CanTap("BuyGold2"));
 
-            // the video ad: gold once, then the slot is used up
+            // the video ad: no tap while none is loaded; then gold once, and the slot is used up
+            UnityEngine.Advertisements.TestAds.noAdLoaded = true;
+            try
+            {
+                Play.Tap("CloseShop");
+                Play.Tap("Shop");
+                Assert.False(Play.CanTap("WatchAd"));
+            }
+            finally { UnityEngine.Advertisements.TestAds.noAdLoaded = false; }
+            Play.Tap("CloseShop");
+            Play.Tap("Shop");
             gold = Globals.playerStats.gold;
             Play.Tap("WatchAd");
             Assert.Equal(gold + Globals.goldWatchAd, (int)Globals.playerStats.gold);

@@ -163,6 +163,16 @@ public class MainMenuTests
             Assert.True(Music().isPlaying);
             Assert.Equal(1, PlayerPrefs.GetInt("Music"));
             Assert.Equal(0, PlayerPrefs.GetInt("Sounds"));
+
+            // a quick player turns the music off before its first 3-second check has looked for the music source
+            Play.Start(3, null, 0f);
+            while (GameManager.instance == null || !GameManager.instance.enabled) Engine.Step();   // the loading screen is gone
+            foreach (string target in new[] { "Start", "Options", "Music" })
+                for (int i = 0; i < 600; i++) { Engine.Step(); if (Host.Tap(target)) break; }
+            Assert.False(Globals.playerStats.music);
+            Assert.Equal(0, PlayerPrefs.GetInt("Music"));
+            Play.Wait(5f);
+            Assert.False(Music().isPlaying);
         }
         finally { File.Delete(path); }
     }
@@ -204,6 +214,14 @@ public class MainMenuTests
             Play.Tap("Options");
             Play.Tap("CloudSave");
             Assert.True(Play.CanTap("Backup") && Play.CanTap("Restore"));
+
+            // nothing backed up yet (no other test backs up): the save opened is empty, and restoring it fails
+            Play.Tap("Restore");
+            Play.Tap("Confirm");
+            Assert.Equal("Loading backup data failed.", Play.Text("CloudStatus"));
+            Assert.Equal(1000, (int)Globals.playerStats.gold);
+            Play.Tap("CloseCloud");
+            Play.Tap("CloudSave");
             Play.Tap("Backup");
             Play.Tap("Confirm");
             Assert.Equal("Backup was successful.", Play.Text("CloudStatus"));

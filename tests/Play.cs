@@ -11,15 +11,15 @@ using Xunit;
 /// <summary>Starts the example's scenes afresh and plays them tap by tap, as a player at the console does.</summary>
 public static class Play
 {
-    /// <summary>A fresh world (prefs in memory, unless a file is given), seeded, run to the title screen.</summary>
-    public static void Start(int seed = 1, string prefsPath = null)
+    /// <summary>A fresh world (prefs in memory, unless a file is given), seeded, run to the title screen (or for the seconds given).</summary>
+    public static void Start(int seed = 1, string prefsPath = null, float seconds = 8f)
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Globals.playerStats = new PlayerStats();
         Globals.usedLoadingScreen = false;
         Globals.infiniteDungeon = false;
         Random.InitState(seed);
-        Host.Start(prefsPath);
+        Host.Start(prefsPath, seconds);
     }
 
     /// <summary>Start, then past the title screen to the main menu.</summary>

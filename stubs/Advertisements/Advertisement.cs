@@ -1,4 +1,4 @@
-// Stand-in for the Unity Ads service: always supported; after Initialize every placement is ready; Show reports Finished on the next frame.
+// Stand-in for the Unity Ads service: always supported; after Initialize every placement is ready unless a test has set TestAds.noAdLoaded; Show reports Finished on the next frame.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -8,6 +8,12 @@ namespace UnityEngine.Advertisements
     public class ShowOptions
     {
         public Action<ShowResult> resultCallback;
+    }
+
+    // Not an ads API: the test switch. Only a test's own code sets it; while it is true no ad is loaded.
+    public static class TestAds
+    {
+        public static bool noAdLoaded;
     }
 
     public static class Advertisement
@@ -23,13 +29,13 @@ namespace UnityEngine.Advertisements
 
         public static bool IsReady(string placementId)
         {
-            return initialized;
+            return initialized && !TestAds.noAdLoaded;
         }
 
         // The "ad" plays for one frame; then the viewer has watched it to the end.
         public static void Show(string placementId, ShowOptions options)
         {
-            ShowResult result = initialized ? ShowResult.Finished : ShowResult.Failed;
+            ShowResult result = IsReady(placementId) ? ShowResult.Finished : ShowResult.Failed;
             Engine.NextFrame(() =>
             {
                 if (options != null && options.resultCallback != null) options.resultCallback(result);

@@ -1,4 +1,4 @@
-// Stand-in for the Google Play Games sign-in and saved-game service: sign-in succeeds; saved games are byte arrays kept by name in memory; callbacks are answered at once.
+// Stand-in for the Google Play Games sign-in and saved-game service: sign-in succeeds; saved games are byte arrays kept by name in memory (opening a missing one makes it, empty); callbacks are answered at once.
 using System;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
@@ -92,6 +92,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
             global::GooglePlayGames.SavedGame.ConflictResolutionStrategy resolutionStrategy,
             Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
         {
+            if (!saves.ContainsKey(filename)) saves[filename] = new byte[0];
             callback(SavedGameRequestStatus.Success, new SavedGameMetadata { filename = filename });
         }
 
@@ -104,7 +105,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
             callback(SavedGameRequestStatus.Success, meta);
         }
 
-        // A name that was never committed holds no data: answered as an error rather than with empty bytes.
+        // A save that was opened and never committed holds no bytes; one never opened is answered as an error.
         public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)
         {
             byte[] data;
