@@ -834,7 +834,7 @@ public class AreaManager : MonoBehaviour
     /// <summary>
     /// Only revealed monsters are hit. Damage passed to WasHit is a percentage of initial HP.
     /// </summary>
-    public void HitAllMOnsters(int _strength, Artefact _artefact)
+    public void HitAllMonsters(int _strength, Artefact _artefact)
     {
         GameManager.instance.DisableInput();
 

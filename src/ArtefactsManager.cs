@@ -52,7 +52,7 @@ public class ArtefactsManager : MonoBehaviour
 
 	public Artefact				artefactReadyToFire { get { return _artefactReadyToFire; } set { _artefactReadyToFire = value; } }
 	public ArtefactSlot			tappedArtefactSlot { get { return _tappedArtefactSlot;  }set { _tappedArtefactSlot = value; } }
-    public int                  _seeingEyeCountDown { get { return seeingEyeCountDown; } set { seeingEyeCountDown = value; } }
+    public int                  seeingEyeCountDown { get { return _seeingEyeCountDown; } set { _seeingEyeCountDown = value; } }
 
     /// <summary>
     /// Setter only notifies RewardsManager on transitions: 0 to positive rewards the new value
@@ -65,7 +65,7 @@ public class ArtefactsManager : MonoBehaviour
 	private Artefact 		_artefactReadyToFire;
 	private ArtefactSlot	_tappedArtefactSlot;
 
-    private int             seeingEyeCountDown;
+    private int             _seeingEyeCountDown;
 
 	private Artefact[]  	artefactsToFire = new Artefact[4];
 
@@ -236,7 +236,7 @@ public class ArtefactsManager : MonoBehaviour
                             FireThorsHammer(Player.instance.artefactSlots[i].gameObject, artefactsToFire[i].strength, _monster);
                             break;
                         case ArtefactPower.p20_lokisSpell:
-                            FirepLokisSpell(artefactsToFire[i], _monster);
+                            FireLokisSpell(artefactsToFire[i], _monster);
                             break;
                         case ArtefactPower.p21_reincarnate:
                             Player.instance.ReviveByArtefact(artefactsToFire[i]);
@@ -268,7 +268,7 @@ public class ArtefactsManager : MonoBehaviour
 	/// <summary>
 	/// Returns the first match in slot order 1 to 4; later matches are ignored.
 	/// </summary>
-	public Artefact 	DoIHaveArfetact(ArtefactPower _artefactType)
+	public Artefact 	DoIHaveArtefact(ArtefactPower _artefactType)
 	{
 		Artefact tResult = null;
 		tResult = DetermineArtefactInSlot (Globals.playerStats.equippedArtefact1[Globals.playerStats.selectedChar-1], _artefactType);
@@ -302,7 +302,7 @@ public class ArtefactsManager : MonoBehaviour
                     {
 						// Poison hits every monster again each turn while the artefact is
 						// equipped.
-						AreaManager.instance.HitAllMOnsters (tArtefact.strength, tArtefact);
+						AreaManager.instance.HitAllMonsters (tArtefact.strength, tArtefact);
                     }
 
                     if (tArtefact.artefactPower == ArtefactPower.p7_stun)
@@ -318,11 +318,11 @@ public class ArtefactsManager : MonoBehaviour
 			}
 
             // DECREASE SEEING EYE COUNT DOWN
-            if (seeingEyeCountDown > 0)
+            if (_seeingEyeCountDown > 0)
             {
-                seeingEyeCountDown--;
+                _seeingEyeCountDown--;
                 // Enemies are hidden again only on the tick that brings the timer from 1 to 0.
-                if (seeingEyeCountDown == 0)
+                if (_seeingEyeCountDown == 0)
                 {
                     AreaManager.instance.ShowHideEnemies(false);
                 }
@@ -457,12 +457,12 @@ public class ArtefactsManager : MonoBehaviour
 				break;
                 case ArtefactPower.p12_seeingEye:
                     // The artefact's strength is the number of turns enemies stay visible.
-                    seeingEyeCountDown = tArtefact.strength;
+                    _seeingEyeCountDown = tArtefact.strength;
                     AreaManager.instance.ShowHideEnemies(true);
                 SoundManager.instance.PlaySoundArtefactFired ();
                 break;
                 case ArtefactPower.p15_massAttack:
-					AreaManager.instance.HitAllMOnsters (0, tArtefact);
+					AreaManager.instance.HitAllMonsters (0, tArtefact);
 					
 					break;
                     case ArtefactPower.p16_heal:
@@ -489,14 +489,14 @@ public class ArtefactsManager : MonoBehaviour
 			case ArtefactPower.p6_fireball:
 				// Damage is passed as a percent of initial HP: strength 30 against 120 HP gives
 				// round(25) + 1 = 26.
-				float tCoeficientRatioFiball = (float)(artefactReadyToFire.strength) / _monster.monsterInitialHP;
+				float tCoeficientRatioFireball = (float)(artefactReadyToFire.strength) / _monster.monsterInitialHP;
 
 				currentlyPlaying = EffectType.fireball;
 				fireballEffect.StartObject = tappedArtefactSlot.gameObject;
 				fireballEffect.EndObject = _monster.gameObject;
 				this.enabled = true;
 
-				_monster.WasHit (false, _monster.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoeficientRatioFiball * 100) + 1);
+				_monster.WasHit (false, _monster.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoeficientRatioFireball * 100) + 1);
 				break;
 			case ArtefactPower.p22_instant_death:
 				// Current HP over initial HP as a percent, plus 1, is enough to cover the
@@ -602,7 +602,7 @@ public class ArtefactsManager : MonoBehaviour
 	    
 	}
 
-    public void FirepLokisSpell(Artefact _artefact, MonsterLocation _monsterLocation)
+    public void FireLokisSpell(Artefact _artefact, MonsterLocation _monsterLocation)
     {
         if (_monsterLocation.monster!=null)
         {

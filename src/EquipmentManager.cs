@@ -118,11 +118,11 @@ public class EquipmentManager : MonoBehaviour
         int tEquippedShield = Globals.playerStats.equippedShield[Globals.playerStats.selectedChar - 1];
         if (tEquippedShield > 0)
         {
-            Equipment tEqippedShieldWeapon = instance.equipment[tEquippedShield - 1];
+            Equipment tEquippedShieldWeapon = instance.equipment[tEquippedShield - 1];
             // The shield slot counts toward weapon power only when it holds a weapon.
-            if (tEqippedShieldWeapon.equipmentType == Equipment.EquipmentType.weapon)
+            if (tEquippedShieldWeapon.equipmentType == Equipment.EquipmentType.weapon)
             {
-                tResult += EquipmentPower(tEqippedShieldWeapon);
+                tResult += EquipmentPower(tEquippedShieldWeapon);
             }
         }
         return tResult;
@@ -136,10 +136,10 @@ public class EquipmentManager : MonoBehaviour
 		int	tEquippedShield = Globals.playerStats.equippedShield[Globals.playerStats.selectedChar-1];
 		if (tEquippedShield > 0)
 		{
-			Equipment tEqippedShieldArmor = instance.equipment[tEquippedShield-1];
-			if (tEqippedShieldArmor.equipmentType == Equipment.EquipmentType.shield)
+			Equipment tEquippedShieldArmor = instance.equipment[tEquippedShield-1];
+			if (tEquippedShieldArmor.equipmentType == Equipment.EquipmentType.shield)
 			{
-				tResult += EquipmentPower (tEqippedShieldArmor);
+				tResult += EquipmentPower (tEquippedShieldArmor);
 			}
 		}
 

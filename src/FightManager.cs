@@ -119,7 +119,7 @@ public class FightManager : MonoBehaviour
 			{
 				showingGameOver = true;
 				
-				Artefact _reviveArtefact = ArtefactsManager.instance.DoIHaveArfetact(ArtefactPower.p21_reincarnate);
+				Artefact _reviveArtefact = ArtefactsManager.instance.DoIHaveArtefact(ArtefactPower.p21_reincarnate);
 
 				// Revive works only once per run: revivedByArtefact must still be 0.
 				if(Player.instance.revivedByArtefact == 0 && _reviveArtefact != null)

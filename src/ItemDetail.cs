@@ -199,7 +199,7 @@ public class ItemDetail : MonoBehaviour {
         artefactLevelText.text = string.Format("Level: <color=#FF5>{0}</color>", Helpers.NumberToString(_artefact.level));
         artefactDescription.text = Helpers.ArtefactDescription(_artefact);
 
-        bool b = ArtefactsManager.instance.CanArtefactBeUpgraded(_artefact);
+        bool canBeUpgraded = ArtefactsManager.instance.CanArtefactBeUpgraded(_artefact);
 
         // maxxed?
         if (_artefact.level >= 50)
@@ -213,7 +213,7 @@ public class ItemDetail : MonoBehaviour {
         {
             goldUpgradeImage.enabled = true;
             maxxedText.gameObject.SetActive(false);
-            artefactUpgradeButton.interactable = b;
+            artefactUpgradeButton.interactable = canBeUpgraded;
             artefactRequiredGold.text = Helpers.NumberToString(Calculations.ArtefactUpgradeRequiredGold(_artefact));
         }
 

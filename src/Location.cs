@@ -149,9 +149,9 @@ public class Location : MonoBehaviour {
 				// The special sprite comes from the tile index, not a random draw, so the same
 				// index always gets the same entry; for example index 7 with 3 entries picks entry
 				// 1.
-				int _random = index%Globals.actualMenuArea.area.specialLocations.Length;
+				int _specialLocationIndex = index%Globals.actualMenuArea.area.specialLocations.Length;
 
-				specialLocationSprite = Globals.actualMenuArea.area.specialLocations[_random].specialLocationSprite;
+				specialLocationSprite = Globals.actualMenuArea.area.specialLocations[_specialLocationIndex].specialLocationSprite;
 				locationSprite = specialLocationSprite;
 
 				if (!isDungeon) {

@@ -12,15 +12,15 @@ public class LokisSpell : MonoBehaviour
     private float t;
     private float actualSpeed;
 
-    private ParticleSystem.EmissionModule emmissionModule1;
-    private ParticleSystem.EmissionModule emmissionModule2;
+    private ParticleSystem.EmissionModule emissionModule1;
+    private ParticleSystem.EmissionModule emissionModule2;
 
     void Start()
     {
-        emmissionModule1 = ps1.emission;
-        emmissionModule2 = ps2.emission;
-        emmissionModule1.enabled = false;
-        emmissionModule2.enabled = false;
+        emissionModule1 = ps1.emission;
+        emissionModule2 = ps2.emission;
+        emissionModule1.enabled = false;
+        emissionModule2.enabled = false;
         this.enabled = false;
     }
 
@@ -32,8 +32,8 @@ public class LokisSpell : MonoBehaviour
         actualSpeed = speed;
         transform.position = pos;
         this.enabled = true;
-        emmissionModule1.enabled = true;
-        emmissionModule2.enabled = true;
+        emissionModule1.enabled = true;
+        emissionModule2.enabled = true;
     }
 
     void Update()
@@ -45,8 +45,8 @@ public class LokisSpell : MonoBehaviour
         if (t > 1f)
         {
             this.enabled = false;
-            emmissionModule1.enabled = false;
-            emmissionModule2.enabled = false;
+            emissionModule1.enabled = false;
+            emissionModule2.enabled = false;
             ArtefactsManager.instance.addedStrengthToPlayer = Player.instance.strength;
         }
         else

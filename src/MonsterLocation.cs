@@ -275,8 +275,8 @@ public class MonsterLocation : MonoBehaviour {
 		location.locationFgrImage.enabled = true;
 	}
 
-	public void ShowSpecialEncounter(SpecialEncounter _specilEncounter) {
-		switch (_specilEncounter.type) {
+	public void ShowSpecialEncounter(SpecialEncounter _specialEncounter) {
+		switch (_specialEncounter.type) {
 		case SpecialEncounterType.specialOffer:
 			MonstersManager.instance.specialOfferCharacter.transform.position = location.transform.position;
 			MonstersManager.instance.specialOfferCharacter.SetActive(true);
@@ -286,14 +286,14 @@ public class MonsterLocation : MonoBehaviour {
 			MonstersManager.instance.wizardCharacter.SetActive(true);
 			break;
 		case SpecialEncounterType.well:
-			if (_specilEncounter.specialEncounterSprite != null) {
-				SEImage.sprite = _specilEncounter.specialEncounterSprite;
+			if (_specialEncounter.specialEncounterSprite != null) {
+				SEImage.sprite = _specialEncounter.specialEncounterSprite;
 			}
 			SEImage.gameObject.SetActive(true);
 			break;
 		case SpecialEncounterType.fountain:
-			if (_specilEncounter.specialEncounterSprite != null) {
-				SEImage.sprite = _specilEncounter.specialEncounterSprite;
+			if (_specialEncounter.specialEncounterSprite != null) {
+				SEImage.sprite = _specialEncounter.specialEncounterSprite;
 			}
 			SEImage.gameObject.SetActive(true);
 			break;
@@ -302,10 +302,10 @@ public class MonsterLocation : MonoBehaviour {
 			MonstersManager.instance.questCharacter.SetActive(true);
 			break;
 		case SpecialEncounterType.teleport2floors:
-			SpecialEncountersManager.instance.ShowSETeleport(location, _specilEncounter);
+			SpecialEncountersManager.instance.ShowSETeleport(location, _specialEncounter);
 			break;
 		case SpecialEncounterType.teleportToBottom:
-			SpecialEncountersManager.instance.ShowSETeleport(location, _specilEncounter);
+			SpecialEncountersManager.instance.ShowSETeleport(location, _specialEncounter);
 			break;
 		}
 		statsRoot.SetActive(false);

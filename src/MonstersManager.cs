@@ -125,9 +125,9 @@ public class MonstersManager : MonoBehaviour
 			_monster.animator.Rebind();
 
 			// Includes inactive children so tints on hidden parts are reset too.
-			foreach(SpriteRenderer _spriteRederer in _monster.gameObject.GetComponentsInChildren<SpriteRenderer>(true))
+			foreach(SpriteRenderer _spriteRenderer in _monster.gameObject.GetComponentsInChildren<SpriteRenderer>(true))
 			{
-				_spriteRederer.color = Color.white;
+				_spriteRenderer.color = Color.white;
 			}
 
 			_monster.gameObject.SetActive(false);

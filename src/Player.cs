@@ -247,7 +247,7 @@ public class Player : MonoBehaviour
 	/// </summary>
 	public void CheckShieldUnderHP ()
 	{
-		Artefact artefact = ArtefactsManager.instance.DoIHaveArfetact (ArtefactPower.p23_shield_when_under);
+		Artefact artefact = ArtefactsManager.instance.DoIHaveArtefact (ArtefactPower.p23_shield_when_under);
 		if (artefact != null)
 		{
 			if (((float)HP / (float)initialHP) < 0.25f)
@@ -523,7 +523,7 @@ public class Player : MonoBehaviour
 			{
 				criticalLowHP.gameObject.SetActive(true);
 				criticalLowHPRT.Rotate (new Vector3 (0, 0, Random.Range (0f, 360f)));
-				criticalLowHP.Go (false, DisableriticalLowHP);
+				criticalLowHP.Go (false, DisableCriticalLowHP);
 			}
 			if (_withSound)
 			{
@@ -565,7 +565,7 @@ public class Player : MonoBehaviour
 		}
 	}
 
-	public void DisableriticalLowHP ()
+	public void DisableCriticalLowHP ()
 	{
 		criticalLowHP.gameObject.SetActive(false);
 	}

@@ -81,14 +81,14 @@ public class TreasureManager : MonoBehaviour {
 	}
 
 	public RectTransformFloat GetTreasurePrefab(){
-		RectTransformFloat goo = null;
+		RectTransformFloat freePrefab = null;
 		foreach (RectTransformFloat goRTF in treasurePrefabsList){
 			if (!goRTF.gameObject.activeSelf && !goRTF.assigned){
-				goo = goRTF;
+				freePrefab = goRTF;
 				break;
 			}
 		}
-		return goo;
+		return freePrefab;
 	}
 
 	/// <summary>

@@ -441,7 +441,7 @@ public class EncounterTests
         Play.Tap("Artefact1");
         Assert.True(hidden.monsterLocation.monster.gameObject.activeSelf);
         Assert.False(hidden.monsterLocation.statsRoot.activeSelf);
-        Assert.Equal(5, ArtefactsManager.instance._seeingEyeCountDown);
+        Assert.Equal(5, ArtefactsManager.instance.seeingEyeCountDown);
 
         Equip(16);                                        // whirlwind: 21 to every monster in sight
         Play.Tap("Artefact1");
