@@ -335,8 +335,7 @@ public class AreaManager : MonoBehaviour
 		// columns 1..3. It never sits on an edge, so all four neighbours exist.
 		int randomRow = UnityEngine.Random.Range (1, totalRows - 1);
 
-		int randomColumn = 0;
-	    randomColumn = UnityEngine.Random.Range (1, tileColumns - 1);
+		int randomColumn = UnityEngine.Random.Range (1, tileColumns - 1);
 
 		hexaTiles [randomRow, randomColumn].contains = Location.Contains.first;
 
@@ -640,7 +639,7 @@ public class AreaManager : MonoBehaviour
 		Vector3 startingPos = new Vector3 (0f, 0f, 0f);
 		// Centres the grid horizontally. With 5 columns 100 wide, hexaDelta is 50 and the columns
 		// sit at x = -200, -100, 0, 100, 200.
-		float widthOffset = -((float)tileColumns) * hexaDelta + hexaDelta;
+		float widthOffset = -tileColumns * hexaDelta + hexaDelta;
 	    startingPos.x = widthOffset;
 	    startingPos.y = (totalRows *tilesSpacingY) - tilesSpacingY;
 
@@ -650,7 +649,7 @@ public class AreaManager : MonoBehaviour
 		    for (int k = 0; k < tileColumns; k++)
 		    {
 		        goFirst = Instantiate(locationPrefab, Vector3.zero, Quaternion.identity,
-		            dungeonRoot) as GameObject;
+		            dungeonRoot);
 
 		        goFirst.transform.localPosition = startingPos;
 
@@ -855,7 +854,7 @@ public class AreaManager : MonoBehaviour
                                 {
                                     // Hits only poisoned monsters. Strength 20 against 80 initial
                                     // HP gives 25.
-                                    float percentage = ((float)_artefact.strength * 100.0f) / (float)hexaTiles[i, j].monsterLocation.monsterInitialHP;
+                                    float percentage = (_artefact.strength * 100.0f) / hexaTiles[i, j].monsterLocation.monsterInitialHP;
                                     hexaTiles[i, j].monsterLocation.WasHit(false,hexaTiles[i,j].monsterLocation.FinishAttackOnMonster,false,Mathf.RoundToInt(percentage));
                                 }
                                 break;
@@ -864,7 +863,7 @@ public class AreaManager : MonoBehaviour
 
                                 // Strength 20 against 80 initial HP gives 0.25, then 25, plus 1
                                 // makes 26.
-                                float percentage15 = ((float)_artefact.strength) / (float)hexaTiles[i, j].monsterLocation.monsterInitialHP;
+                                float percentage15 = ((float)_artefact.strength) / hexaTiles[i, j].monsterLocation.monsterInitialHP;
                                 hexaTiles[i, j].monsterLocation.WasHit(false, hexaTiles[i, j].monsterLocation.FinishAttackOnMonster, false, Mathf.RoundToInt(percentage15 * 100) + 1);
                                 break;
                         }
@@ -977,7 +976,7 @@ public class AreaManager : MonoBehaviour
         int row = _location.row;
         int column = _location.column;
        
-        float halfDamage = ((float)_strength) / 2.0f;
+        float halfDamage = _strength / 2.0f;
 
         for (int i = 0; i < totalRows; i++)
         {
@@ -1006,11 +1005,11 @@ public class AreaManager : MonoBehaviour
 
                    if (hit)
                    {
-                       int damage = Mathf.RoundToInt((float)halfDamage / (float)hexaTiles[i, j].monsterLocation.monsterInitialHP * 100) + 1;
+                       int damage = Mathf.RoundToInt(halfDamage / hexaTiles[i, j].monsterLocation.monsterInitialHP * 100) + 1;
 
                        if (Mathf.Abs(row - i) == 2 || Mathf.Abs(column - j) == 2)
                        {
-                            damage = Mathf.RoundToInt((float)halfDamage / (float)hexaTiles[i, j].monsterLocation.monsterInitialHP * 50) + 1;
+                            damage = Mathf.RoundToInt(halfDamage / hexaTiles[i, j].monsterLocation.monsterInitialHP * 50) + 1;
                        }
 
                        hexaTiles[i, j].monsterLocation.WasHit(false, hexaTiles[i, j].monsterLocation.FinishAttackOnMonster, false, damage);

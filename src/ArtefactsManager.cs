@@ -270,8 +270,7 @@ public class ArtefactsManager : MonoBehaviour
 	/// </summary>
 	public Artefact 	DoIHaveArtefact(ArtefactPower _artefactType)
 	{
-		Artefact tResult = null;
-		tResult = DetermineArtefactInSlot (Globals.playerStats.equippedArtefact1[Globals.playerStats.selectedChar-1], _artefactType);
+		Artefact tResult = DetermineArtefactInSlot (Globals.playerStats.equippedArtefact1[Globals.playerStats.selectedChar-1], _artefactType);
 		if (tResult == null) { tResult = DetermineArtefactInSlot (Globals.playerStats.equippedArtefact2[Globals.playerStats.selectedChar-1], _artefactType); }
 		if (tResult == null) { tResult = DetermineArtefactInSlot (Globals.playerStats.equippedArtefact3[Globals.playerStats.selectedChar-1], _artefactType); }
 		if (tResult == null) { tResult = DetermineArtefactInSlot (Globals.playerStats.equippedArtefact4[Globals.playerStats.selectedChar-1], _artefactType); }
@@ -466,8 +465,7 @@ public class ArtefactsManager : MonoBehaviour
 					
 					break;
                     case ArtefactPower.p16_heal:
-                    int tStr = tArtefact.strength;
-                    RewardsManager.instance.RewardHP(Mathf.RoundToInt(tStr));
+                    RewardsManager.instance.RewardHP(tArtefact.strength);
 
 					SoundManager.instance.PlaySoundHealth ();
 					break;
@@ -563,7 +561,7 @@ public class ArtefactsManager : MonoBehaviour
     private void FireThorsHammer(GameObject _startPoint, int _strengthCoef, MonsterLocation _monster)
 	{
         // Coefficient is a percentage: strength 50 and coefficient 150 give 75 power per target.
-        float tActualPower = (float)Globals.actualPlayersStrength * ((float)_strengthCoef * 0.01f);
+        float tActualPower = Globals.actualPlayersStrength * (_strengthCoef * 0.01f);
         SoundManager.instance.PlaySoundLightningCritical();
 
 		currentlyPlaying = EffectType.thorsHammer;

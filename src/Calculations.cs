@@ -99,12 +99,11 @@ public static class Calculations {
 	public static int GetTreasureAmount(Treasure _treasure)
 	{
 		float _coefficient = 1f;
-		int _orig = 0;
+		int _orig = Globals.actualDungeon;
 
 		float _doubleGoldCoefficient = 1f;
 		int _addBonusSmoothAmount = 0;
 		float _timeLimitedEventAmount = 1f;
-		_orig = Globals.actualDungeon;
 
 		switch (_treasure.treasureType)
 		{

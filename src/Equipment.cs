@@ -34,11 +34,7 @@ public class Equipment : MonoBehaviour
 	{
 		get
 		{
-			int planetAdd = 0;
-
-			int class1 = Mathf.Clamp ((Globals.playerStats.equipmentLevels[index - 1] + planetAdd) / 10 + 1, 1, 5);
-
-			return class1;
+			return Mathf.Clamp (Globals.playerStats.equipmentLevels[index - 1] / 10 + 1, 1, 5);
 		}
 	}
 
@@ -46,9 +42,7 @@ public class Equipment : MonoBehaviour
 	{
 		get
 		{
-			Sprite theSprite = equipmentSprites [equipClass - 1];
-	
-			return theSprite;
+			return equipmentSprites [equipClass - 1];
 		}
 	}
 

@@ -58,12 +58,12 @@ public static class Helpers
             StringBuilder stringBuilder = new StringBuilder();
             stringBuilder.Append(_artefact.description);
             stringBuilder.Replace("%probab%", Helpers.NumberToString(_artefact.probability, 1) + "%");
-            stringBuilder.Replace("%strength%", Helpers.NumberToString((int)_artefact.strength - weaponBonus));
+            stringBuilder.Replace("%strength%", Helpers.NumberToString(_artefact.strength - weaponBonus));
 
             if (weaponBonus > 0f && _artefact.weaponBonus)
             {
                 stringBuilder.Append("\n<color=#0f0>spell bonus +");
-                stringBuilder.Append(Helpers.NumberToString((int)weaponBonus));
+                stringBuilder.Append(Helpers.NumberToString(weaponBonus));
                 stringBuilder.Append("</color>");
             }
             

@@ -149,7 +149,7 @@ public class LocalQuestManager : MonoBehaviour
 
                 // Amount scales with spawn weight; e.g. 26 * 50/100 = 13 kills.
                 float _amountF = Random.Range(17f, 35f);
-                _amountF *= (float)_monsterToKill.weight / 100f;
+                _amountF *= _monsterToKill.weight / 100f;
                 _quest.amount = Mathf.RoundToInt(_amountF);
 
                 Treasure _rewardTreasure = ObjectLinks.instance.goldTreasure;

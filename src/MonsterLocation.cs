@@ -122,7 +122,6 @@ public class MonsterLocation : MonoBehaviour {
 	/// </summary>
 	public void InitForGame(Location _location, bool _dungeon, bool _boss) {
 		holdsKey = false;
-		int rowOffset = 0;
 
 		boss = _boss;
 
@@ -130,9 +129,9 @@ public class MonsterLocation : MonoBehaviour {
 		monster.transform.position = new Vector3(_location.transform.position.x, _location.transform.position.y - 0.5f, _location.transform.position.z);
 		monster.assigned = true;
 		
-		monsterStrength = Calculations.EnemyStrength(monster, _location.row - rowOffset, _location.column, _boss);
-		monsterHP = Calculations.EnemyHP(monster, _location.row - rowOffset, _location.column, _boss);
-		monsterInitiative = Calculations.EnemyInitiative(monster, _location.row - rowOffset, _location.column, _boss);
+		monsterStrength = Calculations.EnemyStrength(monster, _location.row, _location.column, _boss);
+		monsterHP = Calculations.EnemyHP(monster, _location.row, _location.column, _boss);
+		monsterInitiative = Calculations.EnemyInitiative(monster, _location.row, _location.column, _boss);
 		
 		// Kept as the base for percent-of-HP hits, which must not shrink as HP drops.
 		monsterInitialHP = monsterHP;
@@ -334,7 +333,6 @@ public class MonsterLocation : MonoBehaviour {
 			// Flags are copied before location.Clear, so the drop choice uses the monster's state.
 			bool _boss = boss;
 			bool _holdsKey = holdsKey;
-			bool hasSpEn = false;
 			bool showBones = false;
 
 			Monster deadMonster = monster;
@@ -364,7 +362,7 @@ public class MonsterLocation : MonoBehaviour {
 			if (!boss) {
 				--AreaManager.instance.monstersInDungeon;
 
-				if (!hasSpEn && AreaManager.instance.monstersInDungeon == 0) {
+				if (AreaManager.instance.monstersInDungeon == 0) {
 					int goldAmount = Calculations.GetTreasureAmount(ObjectLinks.instance.goldManyTreasure);
 					ObjectLinks.instance.dungeonMessage.Show("You found and defeated all monsters!", goldAmount, ObjectLinks.instance.goldManyTreasure.treasureSprite, true);
 				}

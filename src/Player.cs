@@ -250,7 +250,7 @@ public class Player : MonoBehaviour
 		Artefact artefact = ArtefactsManager.instance.DoIHaveArtefact (ArtefactPower.p23_shield_when_under);
 		if (artefact != null)
 		{
-			if (((float)HP / (float)initialHP) < 0.25f)
+			if (((float)HP / initialHP) < 0.25f)
 			{
 				_artefactShieldAdded = artefact.strength;
 				_artefactShield = 20000;
@@ -519,7 +519,7 @@ public class Player : MonoBehaviour
 			RewardsManager.instance.RefreshHP (true);
 			hitInfo.Go (hitInfoRT, _strength, string.Empty, true, MonstersManager.instance.hitColor, true);
 			cameraShake.Go();
-			if (((float)HP / (float)initialHP) < 0.25f)
+			if (((float)HP / initialHP) < 0.25f)
 			{
 				criticalLowHP.gameObject.SetActive(true);
 				criticalLowHPRT.Rotate (new Vector3 (0, 0, Random.Range (0f, 360f)));

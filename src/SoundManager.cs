@@ -139,9 +139,7 @@ public class SoundManager : MonoBehaviour {
 			if (musicAudioSource == null){
 				musicAudioSource = GameObject.FindGameObjectWithTag("MusicAudioSource").GetComponent<AudioSource>();
 			}
-			AudioClip selMusic = null;
-			int rndAUDIO = Random.Range(0, musicClips.Length);
-			selMusic = musicClips[rndAUDIO];
+			AudioClip selMusic = musicClips[Random.Range(0, musicClips.Length)];
 			musicAudioSource.volume = 0.6f;
 			if (selMusic != null){
 				// Stops the current track first so two tracks never overlap; a null entry in

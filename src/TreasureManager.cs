@@ -225,8 +225,7 @@ public class TreasureManager : MonoBehaviour {
 
 	public void ClaimRewardMaterial(){
 		Treasure treasure = null;
-		int rewardQuantity = 0;
-		rewardQuantity = Calculations.MaterialFromChest(treasure);
+		int rewardQuantity = Calculations.MaterialFromChest(treasure);
 		treasure = Globals.actualMenuArea.area.FindTreasureByWeight(Globals.actualMenuArea.area.materialsInArea);
 		rewardImage.sprite = treasure.treasureSprite;
 		treasureAmountText.text = Helpers.NumberToString(rewardQuantity);
@@ -237,8 +236,7 @@ public class TreasureManager : MonoBehaviour {
 
 	public void ClaimRewardGem(){
 		Treasure treasure = null;
-		int rewardQuantity = 1; 
-		rewardQuantity = Calculations.GemsFromChest(treasure);
+		int rewardQuantity = Calculations.GemsFromChest(treasure);
 		// selectedChar is 1-based here; a value of 0 would give index -1.
 		Area area = MainMenu.instance.menuAreas[Globals.playerStats.selectedChar - 1].area;
 		treasure = area.FindTreasureByWeight(Globals.actualMenuArea.area.gemsInArea);
