@@ -299,7 +299,7 @@ public static class Scenes
         detail.faderArtefact = Hide(Add<RawImage>(Obj("faderArtefact", details))).gameObject;
         detail.artefactDetailWindow = Hide(Make<FadeScaleMove>("ArtefactDetail", details));
         Transform eq = detail.itemDetailWindow.transform, art = detail.artefactDetailWindow.transform;
-        detail.stars = Many(10, k => Make<Image>("star" + (k + 1), eq));
+        detail.stars = Many(Globals.maxEquipStars, k => Make<Image>("star" + (k + 1), eq));
         Fill(detail, eq, "", n => n == "itemDetail" || n == "artefactDetail" ? details
             : n.StartsWith("artefact") || n == "goldUpgradeImage" || n == "maxxedText" ? art : null);
         Wire(detail.upgradeButton, "Upgrade", detail.UpgradeEquipment);

@@ -686,6 +686,6 @@ public class ArtefactsManager : MonoBehaviour
 	{
 		int tGoldNeeded = Calculations.ArtefactUpgradeRequiredGold(_artefact);
 		// Level 50 is the upgrade cap; artefacts is indexed by artefact index minus 1.
-		return ((Globals.playerStats.gold >= tGoldNeeded) && (Globals.playerStats.artefacts[_artefact.index-1] < 50));
+		return ((Globals.playerStats.gold >= tGoldNeeded) && (Globals.playerStats.artefacts[_artefact.index-1] < Globals.maxArtefactLevel));
 	}
 }

@@ -308,12 +308,12 @@ public static class Calculations {
             // input stays below 0.98.
             int _levelOfArtefact = Globals.playerStats.artefacts[_artefact.index - 1] - 1;
 
-            if (_levelOfArtefact >= 50)
-                _levelOfArtefact = 49;
+            if (_levelOfArtefact >= Globals.maxArtefactLevel)
+                _levelOfArtefact = Globals.maxArtefactLevel - 1;
 
             if (_levelOfArtefact > 0)
             {
-                float _evalCoef = (float)_levelOfArtefact / 50f;
+                float _evalCoef = _levelOfArtefact / (float)Globals.maxArtefactLevel;
                 // Probability is 10 plus maxProbab times the curve value clamped below 1, so it
                 // stays under 10 + maxProbab.
                 _result = 10f + (_artefact.maxProbab * Mathf.Clamp(ArtefactsManager.instance.upgradeCurve.Evaluate(_evalCoef), 0f, 0.99999f));
@@ -330,8 +330,8 @@ public static class Calculations {
 		{
 			// The level is capped at 50 for the strength bonus.
 			int _levelOfArtefact = Globals.playerStats.artefacts[_artefact.index - 1];
-			if (_levelOfArtefact > 50)
-				_levelOfArtefact = 50;
+			if (_levelOfArtefact > Globals.maxArtefactLevel)
+				_levelOfArtefact = Globals.maxArtefactLevel;
 
 			if (_levelOfArtefact > 0)
 			{

@@ -21,7 +21,7 @@ public class DailyReward : MonoBehaviour {
 
 	private void Evaluate(){
 		chestIcon.enabled = true;
-		dailyRewardIntervalInSeconds = 14400; // každé 4 hodiny
+		dailyRewardIntervalInSeconds = Globals.hoursForFullTreasures * 3600; // každé 4 hodiny
 		// Time left until the chest unlocks, four hours after lastTreasureGeneration; zero or less
 		// means it is ready.
 		lastActualTime = actualTime = (Globals.playerStats.lastTreasureGeneration.AddSeconds(dailyRewardIntervalInSeconds) - DateTime.Now);

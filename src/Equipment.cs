@@ -34,7 +34,7 @@ public class Equipment : MonoBehaviour
 	{
 		get
 		{
-			return Mathf.Clamp (Globals.playerStats.equipmentLevels[index - 1] / 10 + 1, 1, 5);
+			return Mathf.Clamp (Globals.playerStats.equipmentLevels[index - 1] / Globals.maxEquipStars + 1, 1, Globals.maxEquipClass);
 		}
 	}
 

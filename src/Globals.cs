@@ -114,9 +114,9 @@ public static class Globals
         }
     }
     
-    public static readonly int[] InitialHP = new int[5] { 45, 40, 35, 30, 30 };
-    public static readonly int[] initialStrength = new int[5] { 3, 3, 3, 3, 3 };
-    public static readonly int[] initialInitiative = new int[5] { 1, 1, 1, 1, 1 };
+    public static readonly int[] InitialHP = new int[NumberOfCharacters] { 45, 40, 35, 30, 30 };
+    public static readonly int[] initialStrength = new int[NumberOfCharacters] { 3, 3, 3, 3, 3 };
+    public static readonly int[] initialInitiative = new int[NumberOfCharacters] { 1, 1, 1, 1, 1 };
     public static PlayerStats playerStats = new PlayerStats();
     public static bool usedLoadingScreen = false;
         

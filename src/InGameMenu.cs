@@ -72,8 +72,8 @@ public class InGameMenu : MonoBehaviour
 		}
 		else
 		{
-			// Progress assumes ten floors per dungeon, so floor 3 fills the bar to 0.3.
-			dungeonInfo.fillAmount = Globals.actualDungeonFloor / 10f;
+			// Progress is the share of floorsInDungeon reached, so floor 3 of 10 fills the bar to 0.3.
+			dungeonInfo.fillAmount = Globals.actualDungeonFloor / (float)Globals.floorsInDungeon;
 			dungeonInfo.color = Color.white;
 			dungeonInfo.enabled = true;
 			floorText.SetActive(true);

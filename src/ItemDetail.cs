@@ -123,7 +123,7 @@ public class ItemDetail : MonoBehaviour {
             {
                 // Example: level 23 gives 3, so stars 0 to 3 are lit; level 20 gives 0 and still
                 // lights the first star because the test is i <= 0.
-                soFarUpgraded = level % 10;
+                soFarUpgraded = level % Globals.maxEquipStars;
             }
 
             for (int i = 0; i < stars.Length; i++)
@@ -202,7 +202,7 @@ public class ItemDetail : MonoBehaviour {
         bool canBeUpgraded = ArtefactsManager.instance.CanArtefactBeUpgraded(_artefact);
 
         // maxxed?
-        if (_artefact.level >= 50)
+        if (_artefact.level >= Globals.maxArtefactLevel)
         {
             artefactRequiredGold.text = string.Empty;
             artefactUpgradeButton.interactable = false;

@@ -37,7 +37,7 @@ public static class LoadSave {
     Globals.playerStats.watchedAdInGame = (PlayerPrefs.GetInt(prefKey + "WatchedAdInGame", 0) == 1 ? true : false);
 
     //load all info for all player characters
-    for (int indexChar = 0; indexChar < 5; indexChar++) {
+    for (int indexChar = 0; indexChar < Globals.NumberOfCharacters; indexChar++) {
       Globals.playerStats.exp        [indexChar] = ObscuredPrefs.GetInt(prefKey + "EXP"         + (indexChar + 1).ToString(), 0);
       Globals.playerStats.level      [indexChar] = ObscuredPrefs.GetInt(prefKey + "Level"       + (indexChar + 1).ToString(), 1);
       Globals.playerStats.HP         [indexChar] = ObscuredPrefs.GetInt(prefKey + "HP"          + (indexChar + 1).ToString(), Globals.InitialHP[indexChar]);

@@ -192,7 +192,7 @@ public class LocalQuestInGame : MonoBehaviour
 	/// </summary>
 	public void NewQuest (int _dummy)
 	{
-		localQuest.expires = System.DateTime.Now.AddMinutes(60);
+		localQuest.expires = System.DateTime.Now.AddMinutes(Globals.localQuestDurationMinutes);
 		localQuest.active = true;
 		newQuestEffect.PlayPS(transform.position);
 		LoadSave.SaveLocalQuest(localQuest, index);

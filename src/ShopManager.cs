@@ -198,7 +198,7 @@ public class ShopManager : MonoBehaviour
 
         //NEXT SHOP REFRESH
         double hoursSinceLastRefresh = Math.Floor((DateTime.Now - Globals.playerStats.nextShopRefresh).TotalHours);
-        Globals.playerStats.nextShopRefresh = Globals.playerStats.nextShopRefresh.AddHours(hoursSinceLastRefresh + 3);
+        Globals.playerStats.nextShopRefresh = Globals.playerStats.nextShopRefresh.AddHours(hoursSinceLastRefresh + Globals.hoursForShopRefresh);
         LoadSave.SaveLastShopRefresh(true);
 
         //reset video ad watched
