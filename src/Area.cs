@@ -238,7 +238,7 @@ public class Area : MonoBehaviour
 		int totalWeight = 0;
 		
 		// add quest encounter
-		bool addQuestEncounter = LocalQuestManager.instance.FindSlotForQuest() != null;;
+		bool addQuestEncounter = LocalQuestManager.instance.FindSlotForQuest() != null;
 		
 		for (int i = 0; i < _array.Length; i++)
 		{

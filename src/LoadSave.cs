@@ -68,7 +68,7 @@ public static class LoadSave {
       Globals.playerStats.lastTreasureGeneration = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("LastTreasureGeneration", string.Empty)));
     }
     if (PlayerPrefs.GetString("NextShopRefresh", string.Empty) != string.Empty) {
-      Globals.playerStats.nextShopRefresh = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("NextShopRefresh", string.Empty)));;
+      Globals.playerStats.nextShopRefresh = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("NextShopRefresh", string.Empty)));
     }
 
     Globals.playerStats.questMonstersKilled = PlayerPrefs.GetInt(prefKey + "QuestMonstersKilled", 0);

@@ -177,8 +177,7 @@ public class LocalQuestInGame : MonoBehaviour
 			Refresh();
 		}
 		
-		// The label shows whole Minutes, e.g. 42.7 minutes remaining shows "43 min" via {0:0} of
-		// 42? No: Minutes gives the integer 42, shown as "42 min".
+		// The label shows the whole minutes left: 42.7 minutes remaining shows "42 min".
 		if (lastActualTime.TotalMinutes != actualTime.TotalMinutes)
 		{
 			lastActualTime = actualTime;

@@ -991,7 +991,7 @@ public class Location : MonoBehaviour {
 				// HP gives 6 to 9 damage. selectedChar is 1-based.
 				int _poisonAround = Mathf.RoundToInt(Random.Range(0.06f, 0.09f) * Globals.playerStats.HP[Globals.playerStats.selectedChar-1]);
 
-				MonstersManager.instance.ShowHitInfo(this, 0, "    " + "poison trap", false, Color.white, false);
+				MonstersManager.instance.ShowHitInfo(this, 0, "    poison trap", false, Color.white, false);
 
 				Player.instance.HitPlayer(_poisonAround, FightManager.instance.FinishAttack, true, null);
 

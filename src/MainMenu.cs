@@ -50,7 +50,7 @@ public class MainMenu : MonoBehaviour {
         playButton.SetActive(true);
         optionsButton.Go(true);
         // The snow effect sits at y 860 while the menu is shown and 900 when hidden.
-        snowPS.localPosition = new Vector3(-0, 860, 0);
+        snowPS.localPosition = new Vector3(0, 860, 0);
         LimitedShopOffer.instance.ShowInMainMenu();
         InGameMenu.instance.RefreshButtonsStatus();
 	}
@@ -63,7 +63,7 @@ public class MainMenu : MonoBehaviour {
         titleScreen.SetActive(false);
         playButton.SetActive(false);
         optionsButton.Go(false);
-        snowPS.localPosition = new Vector3(-0, 900, 0);
+        snowPS.localPosition = new Vector3(0, 900, 0);
         isShown = false;
 
         dailyRewardScript.Hide();

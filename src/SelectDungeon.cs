@@ -80,8 +80,8 @@ public class SelectDungeon : MonoBehaviour {
 
 		if ( needResizeRT )
 		{
-			// Height covers half the item count plus two extra rows, suggesting two items per row;
-			// e.g. 10 items at 40 gives 280.
+			// Items sit two to a row, and the height leaves two more rows; e.g. 10 items at 40 gives
+			// 280.
 			contentRT.sizeDelta = new Vector2 ( contentRT.sizeDelta.x, itemHeight * ( listItems.Count + 4f ) * 0.5f );
 			if ( listItems.Count > 6 )
 			{

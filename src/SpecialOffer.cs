@@ -60,7 +60,7 @@ public class SpecialOffer : MonoBehaviour {
 				break;
 			case Treasure.TreasureType.gems:
 				RewardsManager.instance.RewardGems(_slot.treasure, _slot.amount);
-				// -1 is passed as the first argument of EvaluateQuests.
+				// -1 stands for no monster, so only a collect quest counts the pickup.
 				LocalQuestManager.instance.EvaluateQuests(-1, _slot.treasure, _slot.amount);
 				SoundManager.instance.PlaySoundPickTreasure();
 				break;
