@@ -422,12 +422,12 @@ public class ArtefactsManager : MonoBehaviour
         float tMax = 2;
 
         float tCoefficient = UnityEngine.Random.Range(tMin, tMax);
-        float tCoeficientRatio = _monster.monsterStrength * tCoefficient / _monster.monsterInitialHP;
+        float tCoefficientRatio = _monster.monsterStrength * tCoefficient / _monster.monsterInitialHP;
 
         // The delay lets the monster's own attack finish before the reflected hit lands.
         yield return new WaitForSeconds(0.15f);
 
-        _monster.WasHit(false, _monster.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoeficientRatio * 100) + 1);
+        _monster.WasHit(false, _monster.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoefficientRatio * 100) + 1);
 
         SoundManager.instance.PlaySoundArtefactFired();
     }
@@ -487,19 +487,19 @@ public class ArtefactsManager : MonoBehaviour
 			case ArtefactPower.p6_fireball:
 				// Damage is passed as a percent of initial HP: strength 30 against 120 HP gives
 				// round(25) + 1 = 26.
-				float tCoeficientRatioFireball = (float)(artefactReadyToFire.strength) / _monster.monsterInitialHP;
+				float tCoefficientRatioFireball = (float)(artefactReadyToFire.strength) / _monster.monsterInitialHP;
 
 				currentlyPlaying = EffectType.fireball;
 				fireballEffect.StartObject = tappedArtefactSlot.gameObject;
 				fireballEffect.EndObject = _monster.gameObject;
 				this.enabled = true;
 
-				_monster.WasHit (false, _monster.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoeficientRatioFireball * 100) + 1);
+				_monster.WasHit (false, _monster.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoefficientRatioFireball * 100) + 1);
 				break;
 			case ArtefactPower.p22_instant_death:
 				// Current HP over initial HP as a percent, plus 1, is enough to cover the
 				// remaining HP, so the target dies.
-				float tCoeficientRatioInstDeath = (float)(_monster.monsterHP) / _monster.monsterInitialHP;
+				float tCoefficientRatioInstDeath = (float)(_monster.monsterHP) / _monster.monsterInitialHP;
 
 				currentlyPlaying = EffectType.fireball;
 				// Depends on PrepareClickableArtefact having set tappedArtefactSlot.
@@ -507,7 +507,7 @@ public class ArtefactsManager : MonoBehaviour
 				fireballEffect.EndObject = _monster.gameObject;
 				this.enabled = true;
 
-				_monster.WasHit (false, _monster.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoeficientRatioInstDeath * 100) + 1);
+				_monster.WasHit (false, _monster.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoefficientRatioInstDeath * 100) + 1);
 				break;
 			}
 		}
@@ -525,9 +525,9 @@ public class ArtefactsManager : MonoBehaviour
 	{
         // Hits again with the player's current strength, which may already be raised by a critical
         // strike this turn.
-        float tCoeficientRatio = (float)Globals.actualPlayersStrength / _monster.monsterInitialHP;
+        float tCoefficientRatio = (float)Globals.actualPlayersStrength / _monster.monsterInitialHP;
 
-        _monster.WasHit(false, _monster.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoeficientRatio * 100) + 1);
+        _monster.WasHit(false, _monster.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoefficientRatio * 100) + 1);
 		SoundManager.instance.PlaySoundArtefactFired ();
         StartCoroutine(ShowDelayedHitInfo(_monster.location, "    double strike", Color.white));
     }
@@ -546,12 +546,12 @@ public class ArtefactsManager : MonoBehaviour
 
         if (tMonster.monster != null)
         {
-            float tCoeficientRatio = (float)Globals.actualPlayersStrength / tMonster.monsterInitialHP;
-            tMonster.WasHit(false, tMonster.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoeficientRatio * 100) + 1);
+            float tCoefficientRatio = (float)Globals.actualPlayersStrength / tMonster.monsterInitialHP;
+            tMonster.WasHit(false, tMonster.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoefficientRatio * 100) + 1);
         
             // Monsters in line take about half the direct hit: a ratio of 0.4 gives 41 directly
             // and 21 in line.
-            AreaManager.instance.HitMonstersInLine(_location, _artefact, Mathf.RoundToInt(tCoeficientRatio * 50) + 1);
+            AreaManager.instance.HitMonstersInLine(_location, _artefact, Mathf.RoundToInt(tCoefficientRatio * 50) + 1);
         }
 
         SoundManager.instance.PlaySoundArtefactFired();
@@ -573,8 +573,8 @@ public class ArtefactsManager : MonoBehaviour
             lightningEffect.StartObject = _startPoint;
             lightningEffect.EndObject = hitMonster1.gameObject;
        
-            float tCoeficientRatio = tActualPower / hitMonster1.monsterInitialHP;
-            hitMonster1.WasHit(false, hitMonster1.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoeficientRatio * 100) + 1);
+            float tCoefficientRatio = tActualPower / hitMonster1.monsterInitialHP;
+            hitMonster1.WasHit(false, hitMonster1.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoefficientRatio * 100) + 1);
         }
 
         if (hitMonster2 != null)
@@ -582,8 +582,8 @@ public class ArtefactsManager : MonoBehaviour
             lightningEffect2.StartObject = _startPoint;
             lightningEffect2.EndObject = hitMonster2.gameObject;
 
-            float tCoeficientRatio = tActualPower / hitMonster2.monsterInitialHP;
-            hitMonster2.WasHit(false, hitMonster2.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoeficientRatio * 100) + 1);
+            float tCoefficientRatio = tActualPower / hitMonster2.monsterInitialHP;
+            hitMonster2.WasHit(false, hitMonster2.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoefficientRatio * 100) + 1);
         }
 
         if (hitMonster3 != null)
@@ -591,8 +591,8 @@ public class ArtefactsManager : MonoBehaviour
             lightningEffect3.StartObject = _startPoint;
             lightningEffect3.EndObject = hitMonster3.gameObject;
 
-            float tCoeficientRatio = tActualPower / hitMonster3.monsterInitialHP;
-            hitMonster3.WasHit(false, hitMonster3.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoeficientRatio * 100) + 1);
+            float tCoefficientRatio = tActualPower / hitMonster3.monsterInitialHP;
+            hitMonster3.WasHit(false, hitMonster3.FinishAttackOnMonster, false, Mathf.RoundToInt(tCoefficientRatio * 100) + 1);
         }
 
 
